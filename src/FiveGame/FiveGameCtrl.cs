@@ -3,10 +3,9 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using System.Collections;
 using System.Collections.Generic;
-using Point = AI.Point;
+using Point = FiveGame.AI.Point;
 using PublicDefinitions;
 using System.Timers;
 

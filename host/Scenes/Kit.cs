@@ -1,0 +1,72 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+/// <summary>Short helpers for the scene builders: objects, UI parts and blank art, as a scene file would place them.</summary>
+public static class Kit
+{
+    public static GameObject Go(string name, Transform parent = null, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+    public static T Add<T>(string name, Transform parent = null) where T : Component => Go(name, parent).AddComponent<T>();
+    public static GameObject Ui(string name, Transform parent, bool active = true)
+    {
+        var go = Go(name, parent, typeof(RectTransform));
+        go.SetActive(active);
+        return go;
+    }
+    public static RectTransform Panel(string name, Transform parent, bool active = true) => (RectTransform)Ui(name, parent, active).transform;
+    public static Text Text(string name, Transform parent, string text = "")
+    {
+        var t = Ui(name, parent).AddComponent<Text>();
+        t.text = text;
+        return t;
+    }
+    public static Image Image(string name, Transform parent, string sprite = null)
+    {
+        var i = Ui(name, parent).AddComponent<Image>();
+        if (sprite != null) i.sprite = Sprite(sprite);
+        return i;
+    }
+    /// <summary>A button with an image and a child "Text" label; the click runs the action.</summary>
+    public static Button Button(string name, Transform parent, string label, UnityAction onClick = null)
+    {
+        var go = Ui(name, parent);
+        var b = go.AddComponent<Button>();
+        b.targetGraphic = go.AddComponent<Image>();
+        Text("Text", go.transform, label);
+        if (onClick != null) b.onClick.AddListener(onClick);
+        return b;
+    }
+    public static EventSystem EventSystem() => Add<EventSystem>("EventSystem");
+    public static Camera Camera(float orthographicSize = 5)
+    {
+        var c = Add<Camera>("Main Camera");
+        c.tag = "MainCamera";
+        c.orthographicSize = orthographicSize;
+        c.transform.position = new Vector3(0, 0, -10);
+        return c;
+    }
+    /// <summary>An AudioSource for one-shot effects on the object, and a child "Music" source.</summary>
+    public static AudioSource Audio(GameObject go, out AudioSource music)
+    {
+        var a = go.AddComponent<AudioSource>();
+        music = Go("Music", go.transform).AddComponent<AudioSource>();
+        music.loop = true;
+        return a;
+    }
+
+    // ---- blank art: placeholders named as the assets they stand for ---------------------------
+    public static Sprite Sprite(string name) => new Sprite { name = name };
+    public static AudioClip Clip(string name) => new AudioClip { name = name };
+    public static Material Material(string name) => new Material { name = name };
+    public static RuntimeAnimatorController Anim(string name) => new RuntimeAnimatorController { name = name };
+
+    public static GameObject Prefab(Func<GameObject> build) => Engine.Prefab(build);
+}

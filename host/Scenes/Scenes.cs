@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>The scene registry: one builder per scene name the code loads or the host starts.</summary>
+public static partial class Scenes
+{
+    static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+    {
+        { "FiveGame", FiveGame },
+    };
+
+    public static IEnumerable<string> Names => builders.Keys;
+
+    public static bool Build(string name)
+    {
+        if (!builders.TryGetValue(name, out var build)) return false;
+        build();
+        return true;
+    }
+}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -18,10 +19,44 @@ public class Host
     public Host(string scene = null, int? seed = null, Action<string> output = null)
     {
         Engine.Reset();
+        ResetStatics();
         Engine.Output = output;
         Engine.SceneBuilder = Scenes.Build;
         if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
         if (scene != null) Load(scene);
+    }
+
+    /// <summary>A new Host is a fresh start of the program: the scripts' statics go back to the values they had before the first Host ran.</summary>
+    static List<(FieldInfo field, object value)> initialStatics;
+    static void ResetStatics()
+    {
+        if (initialStatics == null)
+        {
+            initialStatics = new List<(FieldInfo, object)>();
+            foreach (var t in typeof(GroupUIManager).Assembly.GetTypes())
+            {
+                if (t.ContainsGenericParameters) continue;
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral) initialStatics.Add((f, Copy(f.GetValue(null))));
+            }
+            return;
+        }
+        foreach (var (f, v) in initialStatics)
+        {
+            if (!f.IsInitOnly) f.SetValue(null, Copy(v));
+            else if (f.GetValue(null) is System.Collections.IList list && v is System.Collections.IList initial && !list.IsFixedSize)
+            {
+                list.Clear();
+                foreach (var e in initial) list.Add(e);
+            }
+        }
+    }
+    static object Copy(object v)
+    {
+        if (v is Array a) return a.Clone();
+        if (v is System.Collections.ICollection && v.GetType().IsGenericType)
+            try { return Activator.CreateInstance(v.GetType(), v); } catch (MissingMethodException) { }
+        return v;
     }
 
     public void Load(string scene) => Engine.LoadSceneNow(scene);

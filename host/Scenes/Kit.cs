@@ -69,4 +69,52 @@ public static class Kit
     public static RuntimeAnimatorController Anim(string name) => new RuntimeAnimatorController { name = name };
 
     public static GameObject Prefab(Func<GameObject> build) => Engine.Prefab(build);
+
+    /// <summary>The message box prefab: a text and the OK and Cancel buttons.</summary>
+    public static GameObject MessageBoxPrefab() => Prefab(() =>
+    {
+        var box = Image("MessageBox", null, "messageBox").gameObject.AddComponent<MessageBox>();
+        box.contentTxt = Text("Text", box.transform);
+        box.okButton = Button("OK", box.transform, "确定");
+        box.cancelButton = Button("Cancel", box.transform, "取消");
+        return box.gameObject;
+    });
+
+    /// <summary>The exit dialog (inactive) with its confirm and cancel buttons.</summary>
+    public static ExitBox ExitBox(Transform parent)
+    {
+        var eb = Image("ExitBox", parent, "exitBox").gameObject.AddComponent<ExitBox>();
+        Text("Text", eb.transform, "确定退出游戏吗？");
+        eb.confirmButton = Button("Confirm", eb.transform, "退出");
+        eb.cancelButton = Button("Cancel", eb.transform, "取消");
+        eb.gameObject.SetActive(false);
+        return eb;
+    }
+
+    /// <summary>A GroupUIManager on the object, with the groups given as key and objects.</summary>
+    public static GroupUIManager Groups(GameObject go, params (string key, GameObject[] objs)[] groups)
+    {
+        var g = go.AddComponent<GroupUIManager>();
+        g.uiGroupList = new System.Collections.Generic.List<GroupUIManager.UIGroup>();
+        foreach (var (key, objs) in groups) g.uiGroupList.Add(new GroupUIManager.UIGroup { key = key, groupObjs = new System.Collections.Generic.List<GameObject>(objs) });
+        return g;
+    }
+
+    /// <summary>An effect prefab: a particle system that plays for its duration.</summary>
+    public static GameObject EffectPrefab(string name, float duration = 2) => Prefab(() =>
+    {
+        var ps = Add<ParticleSystem>(name);
+        ps.duration = duration;
+        return ps.gameObject;
+    });
+
+    /// <summary>An EffectManager holding one effect prefab per key, playing under an "Effects" object.</summary>
+    public static EffectManager Effects(params string[] keys)
+    {
+        var em = Add<EffectManager>("EffectManager");
+        em.effectParent = Go("Effects").transform;
+        em.effectClasses = new System.Collections.Generic.List<EffectManager.EffectClass>();
+        foreach (var k in keys) em.effectClasses.Add(new EffectManager.EffectClass { key = k, effectObj = EffectPrefab(k) });
+        return em;
+    }
 }

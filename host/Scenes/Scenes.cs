@@ -8,6 +8,8 @@ public static partial class Scenes
     static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
     {
         { "FiveGame", FiveGame },
+        { "FlappyBird_MainMenu", FlappyBirdMainMenu },
+        { "FlappyBird_Game", FlappyBirdGame },
     };
 
     public static IEnumerable<string> Names => builders.Keys;

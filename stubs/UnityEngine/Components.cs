@@ -177,6 +177,7 @@ namespace UnityEngine
         public bool IsAlive(bool withChildren) => isPlaying;
         public void Play() { playing = true; startedAt = Time.time; }
         public void Play(bool withChildren) => Play();
+        void OnEnable() { if (playOnAwake) Play(); }
         public void Stop() { playing = false; }
         public void Stop(bool withChildren) { playing = false; }
         public void Stop(bool withChildren, ParticleSystemStopBehavior b) { playing = false; }

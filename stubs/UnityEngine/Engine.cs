@@ -40,7 +40,7 @@ namespace UnityEngine.StandIn
         public static void Reset()
         {
             foreach (var g in AllLiveObjects().ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
-            roots.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingOps.Clear();
+            roots.Clear(); posted.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingOps.Clear();
             pendingScene = null; buildingAsset = loading = false; fixedAccum = 0;
             Lines.Clear(); Errors.Clear(); ActiveScene = ""; QuitRequested = false;
             Time.ResetClock(); Input.ResetAll(); PlayerPrefs.DeleteAll();
@@ -91,7 +91,7 @@ namespace UnityEngine.StandIn
         {
             if (c.destroyed) return;
             if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
-            if (c is Behaviour b && b.isEnabled && !c.onEnableCalled && !c.destroyed && c.go.activeInHierarchy) { c.onEnableCalled = true; Call(c, "OnEnable"); }
+            if ((!(c is Behaviour b) || b.isEnabled) && !c.onEnableCalled && !c.destroyed && c.go.activeInHierarchy) { c.onEnableCalled = true; Call(c, "OnEnable"); }
         }
         static void Activate(Transform t)
         {
@@ -438,9 +438,13 @@ namespace UnityEngine.StandIn
 
         // ---- frames -------------------------------------------------------------------------
         static IEnumerable<Behaviour> Running() => LiveComponents().OfType<Behaviour>();
+        static readonly List<Action> posted = new List<Action>();
+        /// <summary>Runs an action at the start of the next frame: a message from outside, such as the Java side's UnitySendMessage.</summary>
+        public static void Post(Action a) => posted.Add(a);
         public static void Step()
         {
             Time.Advance();
+            foreach (var a in posted.ToList()) { posted.Remove(a); try { a(); } catch (Exception ex) { LogException(ex); } }
             foreach (var b in Running().ToList())
                 if (!b.destroyed && b.awoken && !b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
             if (Time.timeScale > 0)

@@ -18,7 +18,8 @@ namespace UnityEngine
         static int nextId = 1;
         int id = nextId++;
         internal bool destroyed;
-        public string name { get; set; }
+        string objName;
+        public virtual string name { get { return objName; } set { objName = value; } }
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().Name + ")";
@@ -87,7 +88,7 @@ namespace UnityEngine
             foreach (var t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
-        internal void Attach(Component c) { c.go = this; c.name = name; components.Add(c); }
+        internal void Attach(Component c) { c.go = this; components.Add(c); }
         public Transform transform => tr;
         public GameObject gameObject => this;
         public bool activeSelf => active;
@@ -149,6 +150,8 @@ namespace UnityEngine
     {
         internal GameObject go;
         internal bool awoken, started, onEnableCalled;
+        /// <summary>A component's name is its GameObject's name.</summary>
+        public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public string tag { get { return go.tag; } set { go.tag = value; } }

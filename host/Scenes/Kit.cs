@@ -34,13 +34,13 @@ public static class Kit
         if (sprite != null) i.sprite = Sprite(sprite);
         return i;
     }
-    /// <summary>A button with an image and a child "Text" label; the click runs the action.</summary>
+    /// <summary>A button with an image and a child "Text" label (none when null); the click runs the action.</summary>
     public static Button Button(string name, Transform parent, string label, UnityAction onClick = null)
     {
         var go = Ui(name, parent);
         var b = go.AddComponent<Button>();
         b.targetGraphic = go.AddComponent<Image>();
-        Text("Text", go.transform, label);
+        if (label != null) Text("Text", go.transform, label);
         if (onClick != null) b.onClick.AddListener(onClick);
         return b;
     }

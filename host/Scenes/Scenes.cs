@@ -10,6 +10,7 @@ public static partial class Scenes
         { "FiveGame", FiveGame },
         { "FlappyBird_MainMenu", FlappyBirdMainMenu },
         { "FlappyBird_Game", FlappyBirdGame },
+        { "DownHill", DownHill },
     };
 
     public static IEnumerable<string> Names => builders.Keys;

@@ -275,14 +275,18 @@ namespace DownHill
                 }
             }
             stepModels[(int)stepType].SetActive(false);
+            // The fire effect goes back to EffectManager's pool, which may hand it to another
+            // tile, so the reference is dropped with it.
             if (effectObj)
             {
                 effectObj.SetActive(false);
             }
+            effectObj = null;
             if (deadTNT.activeSelf)
             {
                 deadTNT.SetActive(false);
             }
+            openedBox.SetActive(false);
         }
 
 		#endregion

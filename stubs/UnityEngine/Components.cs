@@ -167,6 +167,7 @@ namespace UnityEngine
     /// <summary>Play state and the legacy properties; a system counts as alive for its duration after Play.</summary>
     public class ParticleSystem : Component
     {
+        public int maxParticles = 30;
         public float duration = 1, startLifetime = 1, startSpeed = 1, startSize = 1, emissionRate = 10, playbackSpeed = 1, startDelay;
         public Color startColor = Color.white;
         public bool loop, playOnAwake = true, enableEmission = true;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using UnityEngine.UI;
 
 /// <summary>
 /// Idle snake whose eyes and pupils look left or right at random, hold there, then go back to the

@@ -70,6 +70,50 @@ public static class Kit
 
     public static GameObject Prefab(Func<GameObject> build) => Engine.Prefab(build);
 
+    /// <summary>
+    /// Fills the component's unset public fields with placeholders, as a scene would: a child per
+    /// UI part or object (named after the field, tweens off), blank art named after the field, and
+    /// the scene's EventSystem.
+    /// </summary>
+    public static T Fill<T>(T c) where T : Component
+    {
+        var parent = c.transform;
+        for (var t = c.GetType(); t != null && t.Assembly == typeof(GroupUIManager).Assembly; t = t.BaseType)
+            foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || !(f.GetValue(c) is null || (f.GetValue(c) is UnityEngine.Object o && !o))) continue;
+                object v = Placeholder(f.FieldType, f.Name, parent);
+                if (v != null) f.SetValue(c, v);
+            }
+        return c;
+    }
+    static object Placeholder(Type type, string name, Transform parent)
+    {
+        if (type == typeof(Sprite)) return Sprite(name);
+        if (type == typeof(AudioClip)) return Clip(name);
+        if (type == typeof(Material)) return Material(name);
+        if (type == typeof(EventSystem)) return UnityEngine.Object.FindObjectOfType<EventSystem>();
+        if (type == typeof(Camera)) return UnityEngine.Object.FindObjectOfType<Camera>();
+        if (type == typeof(GameObject)) return Ui(name, parent);
+        if (type == typeof(Transform) || type == typeof(RectTransform)) return Ui(name, parent).transform;
+        if (type == typeof(Button)) return Button(name, parent, null);
+        if (type == typeof(ScrollRect))
+        {
+            var sr = Ui(name, parent).AddComponent<ScrollRect>();
+            sr.content = Panel("Content", sr.transform);
+            return sr;
+        }
+        if (typeof(TweenMain).IsAssignableFrom(type))
+        {
+            var tween = (TweenMain)Ui(name, parent).AddComponent(type);
+            tween.enabled = false;
+            return tween;
+        }
+        if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly && !typeof(MonoBehaviour).IsAssignableFrom(type) || type == typeof(Text) || type == typeof(Image) || type == typeof(RawImage))
+            return Ui(name, parent).AddComponent(type);
+        return null;
+    }
+
     /// <summary>The message box prefab: a text and the OK and Cancel buttons.</summary>
     public static GameObject MessageBoxPrefab() => Prefab(() =>
     {

@@ -11,6 +11,7 @@ public static partial class Scenes
         { "FlappyBird_MainMenu", FlappyBirdMainMenu },
         { "FlappyBird_Game", FlappyBirdGame },
         { "DownHill", DownHill },
+        { "Snaker", Snaker },
     };
 
     public static IEnumerable<string> Names => builders.Keys;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Snaker.Effect;
 
 namespace Snaker
 {

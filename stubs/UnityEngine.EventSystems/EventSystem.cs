@@ -85,11 +85,17 @@ namespace UnityEngine.EventSystems
     }
     public class BaseInputModule : UIBehaviour { }
     public class StandaloneInputModule : BaseInputModule { }
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Select = 9, Deselect = 10, Submit = 15 }
+    /// <summary>Runs the entries wired for an event (as a scene wires them) when the event arrives.</summary>
     public class EventTrigger : MonoBehaviour, ISelectHandler, IDeselectHandler, ISubmitHandler, IPointerClickHandler
     {
-        public virtual void OnSelect(BaseEventData eventData) { }
-        public virtual void OnDeselect(BaseEventData eventData) { }
-        public virtual void OnSubmit(BaseEventData eventData) { }
-        public virtual void OnPointerClick(PointerEventData eventData) { }
+        [System.Serializable] public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
+        [System.Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+        public System.Collections.Generic.List<Entry> triggers = new System.Collections.Generic.List<Entry>();
+        void Execute(EventTriggerType id, BaseEventData data) { foreach (var e in triggers.ToArray()) if (e.eventID == id) e.callback.Invoke(data); }
+        public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
+        public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
+        public virtual void OnSubmit(BaseEventData eventData) => Execute(EventTriggerType.Submit, eventData);
+        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
     }
 }

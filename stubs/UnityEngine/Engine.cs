@@ -123,7 +123,12 @@ namespace UnityEngine.StandIn
         }
 
         public static IEnumerable<GameObject> AllObjects() => AllLiveObjects();
-        internal static IEnumerable<GameObject> AllLiveObjects() => roots.ToList().SelectMany(r => r.transform.SelfAndDescendants()).Select(t => t.go);
+        internal static List<GameObject> AllLiveObjects()
+        {
+            var list = new List<Transform>();
+            foreach (var r in roots.ToList()) r.transform.AddTree(list);
+            return list.ConvertAll(t => t.go);
+        }
         internal static IEnumerable<Component> LiveComponents() => AllLiveObjects().SelectMany(g => g.components.ToList()).Where(c => !c.destroyed);
 
         public static GameObject Find(string path) => Find(path, false);
@@ -181,8 +186,28 @@ namespace UnityEngine.StandIn
             var m = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
             if (m != null && m.GetParameters().Length == 0) Invoke(c, m, new object[0]);
         }
+        static readonly Dictionary<MethodInfo, Func<object, object>> fastCalls = new Dictionary<MethodInfo, Func<object, object>>();
+        /// <summary>A compiled call for a method without parameters, much cheaper than reflection each frame.</summary>
+        static Func<object, object> FastCall(MethodInfo m)
+        {
+            if (fastCalls.TryGetValue(m, out var f)) return f;
+            var o = System.Linq.Expressions.Expression.Parameter(typeof(object));
+            System.Linq.Expressions.Expression call = System.Linq.Expressions.Expression.Call(System.Linq.Expressions.Expression.Convert(o, m.DeclaringType), m);
+            call = m.ReturnType == typeof(void) ? (System.Linq.Expressions.Expression)System.Linq.Expressions.Expression.Block(call, System.Linq.Expressions.Expression.Constant(null)) : System.Linq.Expressions.Expression.Convert(call, typeof(object));
+            return fastCalls[m] = System.Linq.Expressions.Expression.Lambda<Func<object, object>>(call, o).Compile();
+        }
         static object Invoke(Component c, MethodInfo m, object[] args)
         {
+            if (m.GetParameters().Length == 0 && !m.DeclaringType.ContainsGenericParameters)
+            {
+                try
+                {
+                    object r = FastCall(m)(c);
+                    if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, m.Name);
+                    return r;
+                }
+                catch (Exception ex) { LogException(ex); return null; }
+            }
             var ps = m.GetParameters();
             object[] real = ps.Length == 0 ? new object[0] : ps.Length == args.Length ? args : new object[] { args.Length > 0 ? args[0] : null };
             for (int i = 0; i < real.Length; i++) real[i] = Convert(real[i], ps[i].ParameterType);
@@ -317,7 +342,7 @@ namespace UnityEngine.StandIn
             if (obj is GameObject go)
             {
                 if (go.activeInHierarchy) { Deactivate(go.transform); }
-                foreach (var t in go.transform.SelfAndDescendants().Reverse().ToList())
+                foreach (var t in Enumerable.Reverse(go.transform.SelfAndDescendants()).ToList())
                 {
                     foreach (var c in t.go.components.ToList()) DestroyComponent(c, false);
                     t.go.destroyed = true;
@@ -394,7 +419,7 @@ namespace UnityEngine.StandIn
                     if (f.IsInitOnly && !ty.IsValueType) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     bool engine = ty.Assembly == typeof(Engine).Assembly;
-                    if (engine || (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized) yield return f;
+                    if (!f.IsNotSerialized && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) yield return f;
                 }
         }
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
@@ -437,15 +462,17 @@ namespace UnityEngine.StandIn
         }
 
         // ---- frames -------------------------------------------------------------------------
-        static IEnumerable<Behaviour> Running() => LiveComponents().OfType<Behaviour>();
+        static List<Behaviour> running = new List<Behaviour>();
+        static List<Behaviour> Running() => running;
         static readonly List<Action> posted = new List<Action>();
         /// <summary>Runs an action at the start of the next frame: a message from outside, such as the Java side's UnitySendMessage.</summary>
         public static void Post(Action a) => posted.Add(a);
         public static void Step()
         {
             Time.Advance();
+            running = LiveComponents().OfType<Behaviour>().ToList();
             foreach (var a in posted.ToList()) { posted.Remove(a); try { a(); } catch (Exception ex) { LogException(ex); } }
-            foreach (var b in Running().ToList())
+            foreach (var b in Running())
                 if (!b.destroyed && b.awoken && !b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
             if (Time.timeScale > 0)
             {
@@ -453,13 +480,13 @@ namespace UnityEngine.StandIn
                 while (fixedAccum >= Time.fixedDeltaTime - 1e-6f)
                 {
                     fixedAccum -= Time.fixedDeltaTime;
-                    foreach (var b in Running().ToList()) if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, "FixedUpdate");
+                    foreach (var b in Running()) if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, "FixedUpdate");
                 }
             }
-            foreach (var b in Running().ToList()) if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, "Update");
+            foreach (var b in Running()) if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, "Update");
             RunInvokes();
             RunCoroutines(false);
-            foreach (var b in Running().ToList()) if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
+            foreach (var b in Running()) if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
             RunCoroutines(true);
             foreach (var d in destroys.ToList())
                 if (Time.time >= d.due - 1e-5f) { destroys.Remove(d); DestroyNow(d.obj); }

@@ -82,6 +82,7 @@ namespace UnityEngine
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Set(float nx, float ny) { x = nx; y = ny; }
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+        public static float SqrMagnitude(Vector2 a) => a.sqrMagnitude;
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static float Angle(Vector2 a, Vector2 b) => Vector3.Angle(a, b);
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }

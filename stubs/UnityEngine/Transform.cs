@@ -68,11 +68,16 @@ namespace UnityEngine
         }
         public Transform FindChild(string path) => Find(path);
 
-        internal IEnumerable<Transform> SelfAndDescendants()
+        internal List<Transform> SelfAndDescendants()
         {
-            yield return this;
-            foreach (var c in children.ToList())
-                foreach (var d in c.SelfAndDescendants()) yield return d;
+            var list = new List<Transform>();
+            AddTree(list);
+            return list;
+        }
+        internal void AddTree(List<Transform> list)
+        {
+            list.Add(this);
+            for (int i = 0; i < children.Count; i++) children[i].AddTree(list);
         }
         internal T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         internal T[] GetComponentsInChildren<T>(bool includeInactive)

@@ -43,7 +43,6 @@ public static partial class Scenes
         var home = Ui("Home", canvas);
         var menu = home.AddComponent<Snaker.MenuUIManager>();
         manager.menuUIManager = menu;
-        Fill(menu);
         menu.bgSR = Add<SpriteRenderer>("Background");
         var pages = new List<(string, GameObject[])>();
 
@@ -55,6 +54,7 @@ public static partial class Scenes
         Button("Head", mainPage.transform, "头像", menu.LoadHead);
         menu.luckyBoxesObj = Button("LuckyBoxes", mainPage.transform, "幸运宝箱", menu.LoadLuckyBoxes).gameObject;
         Button("Shop", mainPage.transform, "商店", menu.LoadShop);
+        Fill(menu);
         Fill(Ui("Strength", mainPage.transform).AddComponent<StrengthDataUI>());
         pages.Add(("MainMenu", new[] { mainPage }));
 
@@ -151,8 +151,8 @@ public static partial class Scenes
             foreach (var eyelid in card.eyelipAnims) eyelid.frames = new[] { Sprite("eyelidOpen"), Sprite("eyelidHalf"), Sprite("eyelidClosed"), Sprite("eyelidHalf") };
             return Fill(card);
         }).ToArray();
-        Fill(select);
         select.okObj = Button("OK", page.transform, "开始", select.StartGame).gameObject;
+        Fill(select);
         if (name == "SelectLevel") page.AddComponent<BackButton>();
         else page.AddComponent<LevelBackButton>();
         return page;

@@ -147,6 +147,7 @@ public static partial class Scenes
 
         var upgrade = Ui("Upgrade", gameUI.transform).AddComponent<UpgradeUIManager>();
         Fill(upgrade).panelTs.from = Vector3.zero;
+        foreach (var panel in new[] { hud, propPanel, pause, revivePanel, packet, over, upgrade.gameObject }) panel.SetActive(false);
         Groups(gameUI, ("Game", new[] { hud }), ("Prop", new[] { propPanel }), ("Pause", new[] { pause }), ("Revive", new[] { revivePanel }),
             ("RedPacket", new[] { packet }), ("GameOver", new[] { over }), ("Upgrade", new[] { upgrade.gameObject }));
     }

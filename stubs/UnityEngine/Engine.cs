@@ -135,24 +135,27 @@ namespace UnityEngine.StandIn
         public static GameObject Find(string path, bool includeInactive)
         {
             Func<GameObject, bool> ok = g => includeInactive || g.activeInHierarchy;
-            string p = path.TrimStart('/');
-            if (p.Contains("/"))
+            var parts = path.TrimStart('/').Split('/');
+            // A path starts at a root, or below it at any object of the first name; where names
+            // repeat, every branch is tried.
+            var starts = roots.ToList().Where(r => r.name == parts[0]).Concat(AllLiveObjects().Where(g => g.name == parts[0]));
+            foreach (var s in starts)
             {
-                var parts = p.Split('/');
-                foreach (var r in roots.ToList().Where(r => r.name == parts[0]))
-                {
-                    var t = r.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (t != null && ok(t.go)) return t.go;
-                }
-                // A path may also start below the root.
-                foreach (var g in AllLiveObjects().Where(g => g.name == parts[0]))
-                {
-                    var t = g.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (t != null && ok(t.go)) return t.go;
-                }
-                return null;
+                var hit = Walk(s.transform, parts, 1, ok);
+                if (hit != null) return hit;
             }
-            return AllLiveObjects().FirstOrDefault(g => g.name == p && ok(g));
+            return null;
+        }
+        static GameObject Walk(Transform t, string[] parts, int i, Func<GameObject, bool> ok)
+        {
+            if (i == parts.Length) return ok(t.go) ? t.go : null;
+            foreach (var c in t.children.ToList())
+                if (c.go.name == parts[i])
+                {
+                    var hit = Walk(c, parts, i + 1, ok);
+                    if (hit != null) return hit;
+                }
+            return null;
         }
 
         // ---- reflection messages ------------------------------------------------------------

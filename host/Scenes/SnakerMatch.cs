@@ -102,7 +102,7 @@ public static partial class Scenes
             row.scoreTxt = Text("Score", row.transform);
             return row;
         }).ToArray();
-        Fill(Ui("Props", hud.transform).AddComponent<PropStateUI>());
+        Fill(Ui("Props", gameUI.transform).AddComponent<PropStateUI>());
         items.arrowTipObj = Image("ArrowTip", hud.transform, "arrow").gameObject;
         items.arrowTipObj.SetActive(false);
 
@@ -147,6 +147,7 @@ public static partial class Scenes
 
         var upgrade = Ui("Upgrade", gameUI.transform).AddComponent<UpgradeUIManager>();
         Fill(upgrade).panelTs.from = Vector3.zero;
+        Fill(ui);
         foreach (var panel in new[] { hud, propPanel, pause, revivePanel, packet, over, upgrade.gameObject }) panel.SetActive(false);
         Groups(gameUI, ("Game", new[] { hud }), ("Prop", new[] { propPanel }), ("Pause", new[] { pause }), ("Revive", new[] { revivePanel }),
             ("RedPacket", new[] { packet }), ("GameOver", new[] { over }), ("Upgrade", new[] { upgrade.gameObject }));

@@ -316,7 +316,6 @@ namespace Snaker
 
         private void LoadShop()
 		{
-			GameData.Experience = GameData.experience;
 			GameManager.startScene = "Home";
 			GameManager.startPage = "ShopFromGame";
 			SceneManager.LoadScene(SceneManager.GetActiveScene().name);

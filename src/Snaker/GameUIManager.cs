@@ -74,7 +74,7 @@ namespace Snaker
 
         /// <summary>
         /// Settles the match: the experience GameController counted is stored, lucky boxes are
-        /// added by score, and a new level shows the upgrade panel.
+        /// added by score, the boosts are spent, and a new level shows the upgrade panel.
         /// </summary>
         public void GameOver()
         {
@@ -82,6 +82,13 @@ namespace Snaker
             int oldLevel = GameData.GetLevelByExperience(GameData.Experience);
             GameData.Experience = GameData.experience;
             GameData.BoxCount += Mathf.Max(0, GameData.HighBoard(PlayerSnaker.Instance.score));
+            // The boosts of the match are spent with it, the free ones too.
+            if (GameController.gameMode != GameController.GameMode.ENDLESS)
+            {
+                GameData.DoubleLength = 0;
+                GameData.DoubleExperience = 0;
+                GameData.UnBeatableChance = 0;
+            }
             if (GameData.GetLevelByExperience(GameData.Experience) > oldLevel)
                 SendMessage("AddUIGroup", "Upgrade");
         }

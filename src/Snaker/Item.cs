@@ -314,6 +314,8 @@ namespace Snaker
                     {
                         Singleton<GameController>.Instance.itemSpawner.itemPool.Push(this);
                         livingTime = 0;
+                        // A ball that expires takes its arrow hint with it, as one that is eaten does.
+                        Singleton<GameController>.Instance.itemSpawner.HideArrowTips();
                     }
                     break;
                 case ItemState.CANDY:
@@ -464,10 +466,10 @@ namespace Snaker
             if (targetSnaker == null || (targetSnaker != null && targetSnaker != player))
             {//本蛇不是玩家蛇的话
                 tempSqrDst = (player.transform.position - transform.position).sqrMagnitude;//玩家蛇的距离
-                // The second test compares against the best squared distance plus radii; it starts
-                // at infinity so the first candidate always passes.
+                // The second test keeps the nearest: it compares squared distances, starting at
+                // infinity so the first candidate always passes.
                 if (player.transform.parent.gameObject.activeSelf && tempSqrDst < (detectDistance + radius + player.radius) * (detectDistance + radius + player.radius) &&
-                    tempSqrDst < (sqrDst + radius + player.radius) * (sqrDst + radius + player.radius))
+                    tempSqrDst < sqrDst)
                 {
                     sqrDst = tempSqrDst;
                     snaker = player;
@@ -480,7 +482,7 @@ namespace Snaker
                 {
                     tempSqrDst = (enemy.transform.position - transform.position).sqrMagnitude;
                     if (enemy.transform.parent.gameObject.activeSelf && tempSqrDst < (detectDistance + radius + enemy.radius) * (detectDistance + radius + enemy.radius) &&
-                        tempSqrDst < (sqrDst + radius + enemy.radius) * (sqrDst + radius + enemy.radius))
+                        tempSqrDst < sqrDst)
                     {
                         sqrDst = tempSqrDst;
                         snaker = enemy;
@@ -506,7 +508,7 @@ namespace Snaker
                 {//其他蛇的距离
                     tempSqrDst = (enemy.transform.position - transform.position).sqrMagnitude;
                     if (enemy.transform.parent.gameObject.activeSelf && tempSqrDst < (detectDistance + bodyRadius + enemy.radius) * (detectDistance + bodyRadius + enemy.radius) &&
-                        tempSqrDst < (sqrDst + bodyRadius + enemy.radius) * (sqrDst + bodyRadius + enemy.radius))
+                        tempSqrDst < sqrDst)
                     {
                         sqrDst = tempSqrDst;
                         snaker = enemy;

@@ -189,9 +189,7 @@ public class PropUIManager : MonoBehaviour {
 	}
 
 	void LoadShop(){
-		// Experience is stored before the scene reloads, so progress from this session is not
-		// lost.
-		GameData.Experience = GameData.experience;
+		// The saved experience stays as it is: no match has been played yet.
 		GameManager.startScene = "Home";
 		GameManager.startPage = "ShopFromGame";
 		// The active scene is reloaded; startScene and startPage tell it to open the shop from the

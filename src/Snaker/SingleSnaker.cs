@@ -117,7 +117,8 @@ namespace Snaker
         /// </summary>
         public IEnumerator StartReduceFood(float seconds)
         {
-            for (float t = 0; t < seconds; t += 0.1f)
+            int ticks = Mathf.RoundToInt(seconds / 0.1f);
+            for (int i = 0; i < ticks; i++)
             {
                 ReduceFood(GameData.foodScore);
                 yield return new WaitForSeconds(0.1f);

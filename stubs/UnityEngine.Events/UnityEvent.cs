@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events: UnityAction and UnityEvent. Listeners added in code run in order;
+// Stand-in for UnityEngine.Events: UnityAction and UnityEvent. Listeners added in code run in order
+// (an exception is logged, as Unity does, and the next listener runs);
 // persistent listeners (a target object and a method name, as a scene file wires them) are copied and
 // remapped by Instantiate.
 using System;
@@ -45,7 +46,7 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             InvokePersistent();
-            if (calls != null) foreach (var a in calls.ToArray()) a();
+            if (calls != null) foreach (var a in calls.ToArray()) try { a(); } catch (Exception ex) { Engine.LogException(ex); }
         }
     }
 
@@ -59,7 +60,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg)
         {
             InvokePersistent();
-            if (calls != null) foreach (var a in calls.ToArray()) a(arg);
+            if (calls != null) foreach (var a in calls.ToArray()) try { a(arg); } catch (Exception ex) { Engine.LogException(ex); }
         }
     }
 }

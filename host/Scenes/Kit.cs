@@ -109,7 +109,7 @@ public static class Kit
             tween.enabled = false;
             return tween;
         }
-        if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly && !typeof(MonoBehaviour).IsAssignableFrom(type) || type == typeof(Text) || type == typeof(Image) || type == typeof(RawImage))
+        if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly && (!typeof(MonoBehaviour).IsAssignableFrom(type) || typeof(UIBehaviour).IsAssignableFrom(type)))
             return Ui(name, parent).AddComponent(type);
         return null;
     }

@@ -12,6 +12,7 @@ public static partial class Scenes
         { "FlappyBird_Game", FlappyBirdGame },
         { "DownHill", DownHill },
         { "Snaker", Snaker },
+        { "CrossyRoad", CrossyRoad },
     };
 
     public static IEnumerable<string> Names => builders.Keys;

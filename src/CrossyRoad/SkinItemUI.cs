@@ -208,11 +208,11 @@ namespace CrossyRoad
         IEnumerator WaitForShowCoin(RoleData se)
         {
             // Timing: one second of reveal, then 0.3 s for the flip tween before the coin sprite
-            // replaces the head.
-            yield return new WaitForSeconds(1.0f);
+            // replaces the head. Real time, so it also runs in the red packet, which stops time.
+            yield return new WaitForSecondsRealtime(1.0f);
             tr.ResetToBeginning();
             tr.Play();
-            yield return new WaitForSeconds(0.3f);
+            yield return new WaitForSecondsRealtime(0.3f);
 
             // The rotation is snapped back to the start angle, so the coin sprite is drawn
             // upright.

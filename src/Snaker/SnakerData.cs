@@ -48,9 +48,11 @@ namespace Snaker {
 		public Vector2 bodyOffset = new Vector2(0,-99);
 
 	}
+}
 
 	/// <summary>
-	/// Serializable so GameManager.headPicDataList can be filled in the Inspector.
+	/// Serializable so GameManager.headPicDataList can be filled in the Inspector. Global, as
+	/// Snaker and CrossyRoad share it.
 	/// </summary>
 	[Serializable]
 	public class HeadPictureData
@@ -68,4 +70,3 @@ namespace Snaker {
 		public Color outCircleColor;
 		public Color insideCircleColor;
 	}
-}

@@ -110,7 +110,7 @@ public static partial class Scenes
             return bus.gameObject;
         });
 
-        var player = Go("Player", game.transform).AddComponent<Player>();
+        var player = Go("Player", game.transform).AddComponent<global::DownHill.Player>();
         player.transform.position = new Vector3(2, 1, -2);
         player.gameObject.AddComponent<BoxCollider>();
         Roles(player.transform, true);

@@ -13,7 +13,7 @@ public static partial class Scenes
     {
         Camera();
         EventSystem();
-        var menu = Add<MenuUIManager>("MenuUI");
+        var menu = Add<FlappyBird.MenuUIManager>("MenuUI");
         var content = Go("Content");
         menu.contentTp = content.AddComponent<TweenPos>();
         menu.contentTp.duration = 0.3f;

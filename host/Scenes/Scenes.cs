@@ -13,6 +13,7 @@ public static partial class Scenes
         { "DownHill", DownHill },
         { "Snaker", Snaker },
         { "CrossyRoad", CrossyRoad },
+        { "RollingBall", RollingBall },
     };
 
     public static IEnumerable<string> Names => builders.Keys;

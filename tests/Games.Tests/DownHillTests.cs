@@ -14,7 +14,7 @@ public class DownHillTests : System.IDisposable
 
     bool Shown(string path) => Engine.Find(path, false) != null;
     string Show() => host.Show();
-    Player Player => Engine.Find("Player", true).GetComponent<Player>();
+    DownHill.Player Player => Engine.Find("Player", true).GetComponent<DownHill.Player>();
     UserInfo User => GameData.UserInfo;
     bool Over => Shown("Canvas/GameUI/GameOver");
 
@@ -303,7 +303,7 @@ public class DownHillTests : System.IDisposable
         Hop("L");
         Assert.Equal("1", Score);
         host.Key("RightArrow");
-        Engine.Find("Player", true).GetComponent<Player>().PlayerGetSpike();
+        Engine.Find("Player", true).GetComponent<DownHill.Player>().PlayerGetSpike();
         host.Wait(0.6f);
         Assert.Contains("Canvas/GameUI/GameOver/Evaluation: [sprite good]", Show());
         host.Click("Canvas/GameUI/GameOver/SelectPlayer");

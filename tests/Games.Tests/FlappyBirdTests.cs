@@ -38,7 +38,7 @@ public class FlappyBirdTests : System.IDisposable
     {
         host.Load("FlappyBird_MainMenu");
         host.Frames(1);
-        var names = Object.FindObjectOfType<MenuUIManager>().contentTp.transform.Cast<Transform>().Select(t => t.name).ToArray();
+        var names = Object.FindObjectOfType<FlappyBird.MenuUIManager>().contentTp.transform.Cast<Transform>().Select(t => t.name).ToArray();
         Assert.Equal(new[] { "6", "7", "1", "2", "3" }, names);
         Assert.Contains("Content/1: [sprite bird] at (0, -0.73)", Show());
         Assert.DoesNotContain("Content/1/Lock", Show());
@@ -46,11 +46,11 @@ public class FlappyBirdTests : System.IDisposable
 
         host.Click("Canvas/Right");
         host.Wait(0.5f);
-        Assert.Equal(7, Object.FindObjectOfType<MenuUIManager>().currentSelectBird);
+        Assert.Equal(7, Object.FindObjectOfType<FlappyBird.MenuUIManager>().currentSelectBird);
         Assert.Contains("Content/7: [sprite bird] at (-4.5, -0.73)", Show());
         host.Click("Canvas/Left");
         host.Click("Canvas/Left");
-        Assert.Equal(1, Object.FindObjectOfType<MenuUIManager>().currentSelectBird);
+        Assert.Equal(1, Object.FindObjectOfType<FlappyBird.MenuUIManager>().currentSelectBird);
     }
 
     [Fact]

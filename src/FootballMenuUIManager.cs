@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
 /// Character picker. It works like the bird carousel but has four characters wrapping over 1 to 4,

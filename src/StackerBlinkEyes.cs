@@ -26,6 +26,12 @@ public class StackerBlinkEyes : GameObjectCacher {
         }
         else
         {
+            // Moving stops the blinking, as BlinkingEyes does, so the moving face stays.
+            if (blink)
+            {
+                blink = false;
+                StopCoroutine("Blinking");
+            }
             stacker.stackerRenderer.sprite = stacker.faces[3];
         }
     }

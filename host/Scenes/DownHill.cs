@@ -70,7 +70,7 @@ public static partial class Scenes
         select.forSelectItem = new GameObject[6];
         for (int i = 0; i < 6; i++)
         {
-            var item = Go(i.ToString(), content.transform).AddComponent<RoleItem>();
+            var item = Go(i.ToString(), content.transform).AddComponent<global::DownHill.RoleItem>();
             item.transform.localPosition = new Vector3((i - 2) * select.deltaPosition, 0, 0);
             item.roleTrans = Go("Roles", item.transform).transform;
             Roles(item.roleTrans);

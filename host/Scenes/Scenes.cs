@@ -14,6 +14,9 @@ public static partial class Scenes
         { "Snaker", Snaker },
         { "CrossyRoad", CrossyRoad },
         { "RollingBall", RollingBall },
+        { "Stacker", Stacker },
+        { "HeadSoccer_Menu", HeadSoccerMenu },
+        { "HeadSoccer_Game", HeadSoccerGame },
     };
 
     public static IEnumerable<string> Names => builders.Keys;

@@ -66,9 +66,9 @@ public static partial class Scenes
         Button("Confirm", nickPage.transform, "确定", nick.Confirm);
         pages.Add(("Nickname", new[] { nickPage }));
 
-        pages.Add(("SelectLevel", new[] { ModePage("SelectLevel", home.transform, (GameController.GameMode.ENDLESS, 1), (GameController.GameMode.NULL, 2), (GameController.GameMode.NULL, 3)) }));
-        pages.Add(("Chapter2", new[] { ModePage("Chapter2", home.transform, (GameController.GameMode.TIME, 2), (GameController.GameMode.SCORE, 2), (GameController.GameMode.COMPETITION, 2)) }));
-        pages.Add(("Chapter3", new[] { ModePage("Chapter3", home.transform, (GameController.GameMode.FFA, 3), (GameController.GameMode.SURVIVAL, 3)) }));
+        pages.Add(("SelectLevel", new[] { ModePage("SelectLevel", home.transform, (global::Snaker.GameController.GameMode.ENDLESS, 1), (global::Snaker.GameController.GameMode.NULL, 2), (global::Snaker.GameController.GameMode.NULL, 3)) }));
+        pages.Add(("Chapter2", new[] { ModePage("Chapter2", home.transform, (global::Snaker.GameController.GameMode.TIME, 2), (global::Snaker.GameController.GameMode.SCORE, 2), (global::Snaker.GameController.GameMode.COMPETITION, 2)) }));
+        pages.Add(("Chapter3", new[] { ModePage("Chapter3", home.transform, (global::Snaker.GameController.GameMode.FFA, 3), (global::Snaker.GameController.GameMode.SURVIVAL, 3)) }));
 
         var skinPage = Ui("Skin", home.transform);
         var skin = Fill(skinPage.AddComponent<SkinUIManager>());
@@ -137,13 +137,13 @@ public static partial class Scenes
     }
 
     /// <summary>A mode page: its cards (mode, chapter) at 580 apart, the OK button and the back key.</summary>
-    static GameObject ModePage(string name, Transform parent, params (GameController.GameMode mode, int chapter)[] cards)
+    static GameObject ModePage(string name, Transform parent, params (global::Snaker.GameController.GameMode mode, int chapter)[] cards)
     {
         var page = Ui(name, parent);
         var select = page.AddComponent<SelectLevelUIManager>();
         select.modeUI = cards.Select((c, i) =>
         {
-            var card = Image((c.mode == GameController.GameMode.NULL ? "Chapter" + c.chapter : c.mode.ToString()), page.transform, "mode").gameObject.AddComponent<ModeUI>();
+            var card = Image((c.mode == global::Snaker.GameController.GameMode.NULL ? "Chapter" + c.chapter : c.mode.ToString()), page.transform, "mode").gameObject.AddComponent<ModeUI>();
             card.transform.localPosition = new Vector3(cards.Length < 3 ? i * 580 : (i == cards.Length - 1 && cards.Length > 2 ? -580 : i * 580), 0, 0);
             card.gameMode = c.mode;
             card.gameChapter = c.chapter;

@@ -25,7 +25,7 @@ public static partial class Scenes
     /// <summary>The match: controller, spawners, player, fire zones, and the HUD and panels as groups of the game UI.</summary>
     static void SnakerMatch(GameObject game, GameObject gameUI, Camera cam)
     {
-        var ctrl = game.AddComponent<GameController>();
+        var ctrl = game.AddComponent<global::Snaker.GameController>();
         var ui = gameUI.AddComponent<Snaker.GameUIManager>();
         ctrl.uiManager = ui;
         ui.messageBoxParent = gameUI.transform;

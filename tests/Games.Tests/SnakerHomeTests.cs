@@ -108,7 +108,7 @@ public class SnakerHomeTests : IDisposable
         Assert.Contains("Canvas/Home/Chapter3/instructionTxt: \"欢乐模式：", Show());
 
         host.Click("Canvas/Home/Chapter3/OK");
-        Assert.Equal(GameController.GameMode.FFA, GameController.gameMode);
+        Assert.Equal(Snaker.GameController.GameMode.FFA, Snaker.GameController.gameMode);
         Assert.True(Shown("Canvas/GameUI"));
         Assert.False(Shown("Canvas/Home"));
         Assert.Equal(9, GameData.Strength);

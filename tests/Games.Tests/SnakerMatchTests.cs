@@ -14,7 +14,7 @@ public class SnakerMatchTests : IDisposable
     bool Shown(string path) => Engine.Find(path, false) != null;
     string Show() => host.Show();
     PlayerSnaker Player => PlayerSnaker.Instance;
-    GameController Ctrl => GameController.Instance;
+    Snaker.GameController Ctrl => Snaker.GameController.Instance;
     string Text(string path) => Engine.Find(path, true).GetComponent<UnityEngine.UI.Text>().text;
     string BoxText() => Engine.Find("MessageBox(Clone)/Text", false).GetComponent<UnityEngine.UI.Text>().text;
 
@@ -29,7 +29,7 @@ public class SnakerMatchTests : IDisposable
             if (!PlayerPrefs.HasKey(boost)) PlayerPrefs.SetInt(boost, 0);
         host.Load("Snaker");
         host.Wait(0.3f);
-        GameController.gameMode = mode;
+        Snaker.GameController.gameMode = mode;
         GameManager.Instance.LoadLevel("Game");
         host.Frames(2);
         if (mode != Mode.ENDLESS && closeBoosts) host.Click("Canvas/GameUI/Prop/Close");
@@ -79,7 +79,7 @@ public class SnakerMatchTests : IDisposable
         GameManager.Instance.menuUIManager.LoadChapter(2);
         host.Frames(1);
         host.Click("Canvas/Home/Chapter2/OK");
-        Assert.Equal(Mode.TIME, GameController.gameMode);
+        Assert.Equal(Mode.TIME, Snaker.GameController.gameMode);
         Assert.Equal(9, GameData.Strength);
         Assert.True(Shown("Canvas/GameUI/Prop"));
         string show = Show();
@@ -93,7 +93,7 @@ public class SnakerMatchTests : IDisposable
         PlayerPrefs.SetString("Snaker_EndlessTimeLimt", DateTime.Now.AddDays(1).ToString());
         host.Load("Snaker");
         host.Wait(0.3f);
-        GameController.gameMode = Mode.ENDLESS;
+        Snaker.GameController.gameMode = Mode.ENDLESS;
         GameManager.Instance.LoadLevel("Game");
         host.Frames(2);
         Assert.True(Shown("Canvas/GameUI/Hud"));
@@ -111,7 +111,7 @@ public class SnakerMatchTests : IDisposable
         host.Wait(0.3f);
         Assert.True(Shown("Canvas/Home/Chapter2"));
 
-        GameController.gameMode = Mode.TIME;
+        Snaker.GameController.gameMode = Mode.TIME;
         GameManager.Instance.LoadLevel("Game");
         host.Frames(1);
         host.Click("MessageBox(Clone)/OK");
@@ -322,7 +322,7 @@ public class SnakerMatchTests : IDisposable
     public void CompetitionDropsABallWithAnArrowThatGoesWhenTheBallExpires()
     {
         // With the optimisation on a ball lasts 15 s, so it expires before the next one drops.
-        GameController.enableOptimization = true;
+        Snaker.GameController.enableOptimization = true;
         Play(Mode.COMPETITION);
         Calm();
         Roam(30.1f);

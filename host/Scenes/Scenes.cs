@@ -17,6 +17,8 @@ public static partial class Scenes
         { "Stacker", Stacker },
         { "HeadSoccer_Menu", HeadSoccerMenu },
         { "HeadSoccer_Game", HeadSoccerGame },
+        { "DefendFarm", DefendFarm },
+        { "Effects", EffectsScene },
     };
 
     public static IEnumerable<string> Names => builders.Keys;

@@ -5,14 +5,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class CrossyRoadTests : IDisposable
+public class CrossyRoadTests : HostTests
 {
-    readonly Host host = new Host(null, 4);
-    public void Dispose() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Lines.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]"))));
+    public CrossyRoadTests() : base(null, 4) { }
 
-    bool Shown(string path) => Engine.Find(path, false) != null;
-    string Show() => host.Show();
-    string Text(string path) => Engine.Find(path, true).GetComponent<UnityEngine.UI.Text>().text;
     string BoxText() => Text("MessageBox(Clone)/Text");
     Transform Player => Engine.Find("Game/Player", true).transform;
     const string Roles = "Canvas/Home/Skin/scrollRect/Content/RoleGroup(Clone)/";

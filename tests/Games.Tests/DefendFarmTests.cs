@@ -6,12 +6,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class DefendFarmTests : IDisposable
+public class DefendFarmTests : HostTests
 {
-    readonly Host host = new Host(null, 1);
-    public void Dispose() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Lines.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]"))));
+    public DefendFarmTests() : base(null, 1) { }
 
-    bool Shown(string path) => Engine.Find(path, false) != null;
     GameCtrl Ctrl => GameCtrl.Instance;
 
     /// <summary>Opens the farm on the scene's level of that layout, with the animals given by slot.</summary>

@@ -4,16 +4,13 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class DownHillTests : System.IDisposable
+public class DownHillTests : HostTests
 {
-    readonly Host host = new Host(null, 11);
+    public DownHillTests() : base(null, 11) { }
+
     const string Grass = "1 1 1 1 1\n1 1 1 1\n#\n0 0 0 0 0\n0 0 0 0";
     const string Saved = "{\"currentCharacter\":0,\"getCharacter\":\"1\",\"getStar\":100,\"maxStep\":3}";
 
-    public void Dispose() => Assert.Empty(Engine.Errors);
-
-    bool Shown(string path) => Engine.Find(path, false) != null;
-    string Show() => host.Show();
     DownHill.Player Player => Engine.Find("Player", true).GetComponent<DownHill.Player>();
     UserInfo User => GameData.UserInfo;
     bool Over => Shown("Canvas/GameUI/GameOver");

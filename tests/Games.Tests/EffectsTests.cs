@@ -4,10 +4,9 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class EffectsTests : IDisposable
+public class EffectsTests : HostTests
 {
-    readonly Host host = new Host("Effects", 3);
-    public void Dispose() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Lines.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]"))));
+    public EffectsTests() : base("Effects", 3) { }
 
     GameObject Find(string name) => Engine.Find(name, false);
 

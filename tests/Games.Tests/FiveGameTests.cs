@@ -4,14 +4,12 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class FiveGameTests : System.IDisposable
+public class FiveGameTests : HostTests
 {
-    readonly Host host = new Host("FiveGame", 7);
+    public FiveGameTests() : base("FiveGame", 7) { }
+
     FiveGameCtrl Ctrl => Object.FindObjectOfType<FiveGameCtrl>();
 
-    public void Dispose() => Assert.Empty(Engine.Errors);
-
-    bool Shown(string path) => Engine.Find(path, false) != null;
     string[] Stones(string sprite) => host.Show().Split('\n').Where(l => l.Contains("Pieces/") && l.Contains("sprite " + sprite)).Select(l => l.Substring(l.IndexOf(" at "))).ToArray();
 
     void Start(params int[] buttons)

@@ -4,14 +4,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class FlappyBirdTests : System.IDisposable
+public class FlappyBirdTests : HostTests
 {
-    readonly Host host = new Host(null, 3);
+    public FlappyBirdTests() : base(null, 3) { }
 
-    public void Dispose() => Assert.Empty(Engine.Errors);
-
-    bool Shown(string path) => Engine.Find(path, false) != null;
-    string Show() => host.Show();
     int Pref(string key) => PlayerPrefs.GetInt(key, -1);
 
     void StartGame()

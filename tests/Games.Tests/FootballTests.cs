@@ -4,13 +4,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class FootballTests : IDisposable
+public class FootballTests : HostTests
 {
-    readonly Host host = new Host(null, 8);
-    public void Dispose() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Lines.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]"))));
+    public FootballTests() : base(null, 8) { }
 
-    bool Shown(string path) => Engine.Find(path, false) != null;
-    string Show() => host.Show();
     string[] Heads() => Engine.Find("Content", false).transform.Cast<Transform>().Select(t => t.name).ToArray();
 
     void Match(int seconds = 90)

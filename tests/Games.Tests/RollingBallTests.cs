@@ -4,14 +4,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class RollingBallTests : IDisposable
+public class RollingBallTests : HostTests
 {
-    readonly Host host = new Host(null, 2);
-    public void Dispose() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Lines.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]"))));
+    public RollingBallTests() : base(null, 2) { }
 
-    bool Shown(string path) => Engine.Find(path, false) != null;
-    string Show() => host.Show();
-    string Text(string path) => Engine.Find(path, true).GetComponent<UnityEngine.UI.Text>().text;
     GameObject Piece(string name) => Engine.Find(name, false);
     RollingBallGameCtrl Ctrl => RollingBallGameCtrl.Instance;
 

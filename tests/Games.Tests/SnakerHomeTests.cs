@@ -5,13 +5,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class SnakerHomeTests : IDisposable
+public class SnakerHomeTests : HostTests
 {
-    readonly Host host = new Host(null, 5);
-    public void Dispose() => Assert.Empty(Engine.Errors);
+    public SnakerHomeTests() : base(null, 5) { }
 
-    bool Shown(string path) => Engine.Find(path, false) != null;
-    string Show() => host.Show();
     const string Skins = "Canvas/Home/Skin/scrollRect/Content/SkinGroup(Clone)/";
 
     /// <summary>Opens the scene for a player who already has a name.</summary>

@@ -6,16 +6,12 @@ using UnityEngine.StandIn;
 using Xunit;
 using Mode = Snaker.GameController.GameMode;
 
-public class SnakerMatchTests : IDisposable
+public class SnakerMatchTests : HostTests
 {
-    readonly Host host = new Host(null, 9);
-    public void Dispose() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Lines.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]"))));
+    public SnakerMatchTests() : base(null, 9) { }
 
-    bool Shown(string path) => Engine.Find(path, false) != null;
-    string Show() => host.Show();
     PlayerSnaker Player => PlayerSnaker.Instance;
     Snaker.GameController Ctrl => Snaker.GameController.Instance;
-    string Text(string path) => Engine.Find(path, true).GetComponent<UnityEngine.UI.Text>().text;
     string BoxText() => Engine.Find("MessageBox(Clone)/Text", false).GetComponent<UnityEngine.UI.Text>().text;
 
     /// <summary>

@@ -4,12 +4,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class StackerTests : IDisposable
+public class StackerTests : HostTests
 {
-    readonly Host host = new Host(null, 6);
-    public void Dispose() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Lines.Where(l => l.StartsWith("[exception]") || l.StartsWith("[error]"))));
+    public StackerTests() : base(null, 6) { }
 
-    bool Shown(string path) => Engine.Find(path, false) != null;
     Stacker Piece(string name) => Engine.Find("Stackers/" + name, false).GetComponent<Stacker>();
 
     void Play(int level)

@@ -80,8 +80,11 @@ public class Host
         Frames(1);
     }
     public void Select(string path) { EventSystem.current.SetSelectedGameObject(Find(path)); Frames(1); }
+    /// <summary>The payment side's answers: only the Android stand-in sends them.</summary>
+    static readonly string[] PaymentCallbacks = { "PaySuccess", "PackagePaySuccess", "PayFail", "PayCancel" };
     public void Send(string path, string method, string arg = null)
     {
+        if (PaymentCallbacks.Contains(method)) throw new ArgumentException(method + " is the payment side's answer: only the Android stand-in sends it");
         var go = Find(path);
         if (arg == null) go.SendMessage(method);
         else go.SendMessage(method, ParseArg(arg));
@@ -130,7 +133,7 @@ public class Host
             foreach (var t in go.GetComponents<TextMesh>()) sb.AppendLine(PathOf(go) + ": \"" + t.text + "\"");
             foreach (var i in go.GetComponents<Image>())
                 if (i.enabled && (i.sprite != null || i.material != null)) sb.AppendLine(PathOf(go) + ": [" + Describe(i.sprite, i.material) + (go.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button b && !b.interactable ? ", not interactable" : "") + "]" + At(go));
-            foreach (var r in go.GetComponents<SpriteRenderer>()) if (r.enabled && r.sprite != null) sb.AppendLine(PathOf(go) + ": [" + Describe(r.sprite, null) + "]" + At(go));
+            foreach (var r in go.GetComponents<SpriteRenderer>()) if (r.enabled && (r.sprite != null || r.material != null)) sb.AppendLine(PathOf(go) + ": [" + Describe(r.sprite, r.material) + "]" + At(go));
         }
         var sel = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
         sb.AppendLine("selected: " + (sel != null ? PathOf(sel) : "none"));
@@ -149,10 +152,23 @@ public class Host
     static void TreeOf(Transform t, int depth, StringBuilder sb)
     {
         if (!t.gameObject.activeInHierarchy) return;
-        var comps = t.gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name);
-        var p = t.localPosition;
-        sb.AppendLine(new string(' ', depth * 2) + t.gameObject.name + " (" + p.x.ToString("0.##", CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.##", CultureInfo.InvariantCulture) + ", " + p.z.ToString("0.##", CultureInfo.InvariantCulture) + ") " + string.Join(" ", comps));
+        var comps = t.gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + State(c));
+        sb.AppendLine(new string(' ', depth * 2) + t.gameObject.name + " " + V(t.localPosition) + " rot " + V(t.localEulerAngles) + " scale " + V(t.localScale) + " " + string.Join(" ", comps));
         for (int i = 0; i < t.childCount; i++) TreeOf(t.GetChild(i), depth + 1, sb);
+    }
+    static string V(Vector3 v) => "(" + string.Join(", ", new[] { v.x, v.y, v.z }.Select(f => f.ToString("0.##", CultureInfo.InvariantCulture))) + ")";
+    /// <summary>The one or two values the scripts set on a component whose state the stand-in records.</summary>
+    static string State(Component c)
+    {
+        switch (c)
+        {
+            case Light l: return "[intensity " + l.intensity.ToString("0.##", CultureInfo.InvariantCulture) + "]";
+            case Animator a: return "[speed " + a.speed.ToString(CultureInfo.InvariantCulture) + ", triggers " + string.Join(" ", a.triggers.Distinct()) + "]";
+            case Animation a: return "[played " + string.Join(" ", a.played) + "]";
+            case LineRenderer r: return "[" + string.Join(" - ", Enumerable.Range(0, r.positionCount).Select(i => V(r.GetPosition(i)))) + "]";
+            case ParticleSystem p: return p.isPlaying ? "[playing]" : "[stopped]";
+            default: return "";
+        }
     }
     public string Prefs() => string.Join("", PlayerPrefs.All.OrderBy(p => p.Key).Select(p => p.Key + " = " + p.Value + "\n"));
 

@@ -38,20 +38,12 @@ public class GroupUIManager : MonoBehaviour
     /// </summary>
     public void AddUIGroup(string key)
     {
-        UIGroup group = uiGroupList.Find(obj => obj.key == key);
-        if (group == null)
-        {
-            Debug.LogWarning("UI group " + key + " does not exist");
-            return;
-        }
-        SetGroupActive(group, true);
+        SetGroupActive(uiGroupList.Find(obj => obj.key == key), true);
     }
 
     public void HideUIGroup(string key)
     {
-        UIGroup group = uiGroupList.Find(obj => obj.key == key);
-        if (group != null)
-            SetGroupActive(group, false);
+        SetGroupActive(uiGroupList.Find(obj => obj.key == key), false);
     }
 
     public void HideAllUIGroup()
@@ -63,9 +55,6 @@ public class GroupUIManager : MonoBehaviour
     private void SetGroupActive(UIGroup group, bool active)
     {
         foreach (GameObject obj in group.groupObjs)
-        {
-            if (obj != null)
-                obj.SetActive(active);
-        }
+            obj.SetActive(active);
     }
 }

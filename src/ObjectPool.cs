@@ -39,7 +39,6 @@ public class ObjectPool<T> where T : Component
     public T Pop(bool active)
     {
         T item;
-        freeList.RemoveAll(obj => obj == null);
         if (freeList.Count > 0)
         {
             item = freeList[freeList.Count - 1];
@@ -57,8 +56,6 @@ public class ObjectPool<T> where T : Component
     public void Push(T item)
     {
         UsingList.Remove(item);
-        if (item == null)
-            return;
         item.gameObject.SetActive(false);
         if (freeList.Count < maxCount)
             freeList.Add(item);

@@ -42,7 +42,7 @@ public class StackerGameCtrl : Singleton<StackerGameCtrl>
         CancelInvoke();
         foreach (Transform old in stackerParent)
             Destroy(old.gameObject);
-        currentLevel = Mathf.Min(PlayerPrefsManager.StackerPrefs.LoadCurrentLevel(), stackerData.GetLevelCount());
+        currentLevel = PlayerPrefsManager.StackerPrefs.LoadCurrentLevel();
         levelNameTxt.text = stackerData.GetLevelNameByIndex(currentLevel);
         spawnPos = stackerData.GetLevelSpawnPosByIndex(currentLevel);
         string[] fixedList = stackerData.GetLevelFixedStackerByIndex(currentLevel).Split(';');

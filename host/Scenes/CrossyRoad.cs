@@ -13,7 +13,7 @@ public static partial class Scenes
     {
         Camera(8);
         var uiCamera = Add<Camera>("UICamera");
-        EventSystem();
+        var events = EventSystem();
         var audio = Add<CrossyRoad.AudioManager>("AudioManager");
         Audio(audio.gameObject, out audio.musicAS);
         Fill(audio);
@@ -36,7 +36,7 @@ public static partial class Scenes
         var pages = new List<(string, GameObject[])>();
         var main = Ui("MainMenu", home.transform);
         var strip = Fill(Ui("PlayerData", canvas).AddComponent<CrossyRoad.PlayerDataUI>()).gameObject;
-        Button("Start", main.transform, "开始游戏", menu.LoadSelectLevel);
+        events.firstSelectedGameObject = Button("Start", main.transform, "开始游戏", menu.LoadSelectLevel).gameObject;
         Button("Skin", main.transform, "角色", menu.LoadSkin);
         Button("Head", main.transform, "头像", menu.LoadHead);
         menu.luckyBoxesObj = Button("LuckyBoxes", main.transform, "幸运宝箱", menu.LoadLuckyBoxes).gameObject;

@@ -12,7 +12,7 @@ public static partial class Scenes
     static void FlappyBirdMainMenu()
     {
         Camera();
-        EventSystem();
+        var events = EventSystem();
         var menu = Add<FlappyBird.MenuUIManager>("MenuUI");
         var content = Go("Content");
         menu.contentTp = content.AddComponent<TweenPos>();
@@ -36,6 +36,7 @@ public static partial class Scenes
         Button("Right", canvas, ">", menu.RightArrow);
         menu.startButton = Button("Start", canvas, "开始游戏", menu.StartGame);
         menu.startButton.image.sprite = Sprite("start");
+        events.firstSelectedGameObject = menu.startButton.gameObject;
         menu.unlockTipObj = Ui("UnlockTip", canvas);
         menu.unlockTipTxt = Text("Text", menu.unlockTipObj.transform, "达到{0}分解锁");
 

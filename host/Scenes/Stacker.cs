@@ -51,7 +51,7 @@ public static partial class Scenes
     static void HeadSoccerMenu()
     {
         Camera();
-        EventSystem();
+        var events = EventSystem();
         var menu = Add<FootballMenuUIManager>("FootballMenu");
         var content = Go("Content");
         menu.contentTp = Tween(content, Vector3.zero, Vector3.zero, 0.3f, false, menu.UpdateTransition);
@@ -69,7 +69,7 @@ public static partial class Scenes
         var canvas = Ui("Canvas", null).transform;
         Button("Left", canvas, "<", menu.LeftArrow);
         Button("Right", canvas, ">", menu.RightArrow);
-        Button("Start", canvas, "开始比赛", menu.StartGame);
+        events.firstSelectedGameObject = Button("Start", canvas, "开始比赛", menu.StartGame).gameObject;
     }
 
     /// <summary>HeadSoccer's match: the HUD, pause and game over groups with their buttons, the countdown and the match clock.</summary>

@@ -11,8 +11,6 @@ namespace UnityEngine
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public virtual void Call(string methodName, params object[] args) => Engine.Print("[android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
-        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
-        public T Get<T>(string fieldName) => default(T);
         public T GetStatic<T>(string fieldName)
         {
             if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject))

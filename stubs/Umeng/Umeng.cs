@@ -8,7 +8,6 @@ namespace Umeng
         static void Print(string call) => Engine.Print("[umeng] " + call);
         public static void StartWithAppKeyAndChannelId(string appKey, string channelId) => Print("StartWithAppKeyAndChannelId(" + appKey + ", " + channelId + ")");
         public static void SetLogEnabled(bool value) => Print("SetLogEnabled(" + value + ")");
-        public static void Event(string eventId) => Print("Event(" + eventId + ")");
         public static void Event(string eventId, string label) => Print("Event(" + eventId + ", " + label + ")");
     }
 
@@ -16,9 +15,7 @@ namespace Umeng
     {
         static void Print(string call) => Engine.Print("[umeng] GA." + call);
         public static void SetUserLevel(int level) => Print("SetUserLevel(" + level + ")");
-        public static void SetUserLevel(string level) => Print("SetUserLevel(" + level + ")");
         public static void StartLevel(string level) => Print("StartLevel(" + level + ")");
         public static void FinishLevel(string level) => Print("FinishLevel(" + level + ")");
-        public static void FailLevel(string level) => Print("FailLevel(" + level + ")");
     }
 }

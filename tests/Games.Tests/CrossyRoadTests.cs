@@ -24,7 +24,7 @@ public class CrossyRoadTests : HostTests
     void Run(bool start = true)
     {
         Open();
-        host.Click("Canvas/Home/MainMenu/Start");
+        host.Button("Submit");
         host.Click("Canvas/Home/SelectLevel/Play");
         host.Frames(3);
         if (start) { host.Click("Canvas/GameUI/StartBuy/Start"); host.Frames(2); }
@@ -131,6 +131,7 @@ public class CrossyRoadTests : HostTests
         host.Click("Canvas/Home/MainMenu/Shop");
         host.Click("Canvas/Home/Shop/Coins1");
         Assert.Equal("购买失败！", BoxText());
+        Assert.Throws<ArgumentException>(() => host.Run("send AndroidSDKManager PaySuccess TOOL2"));
         Assert.Equal(200, GameData.GameCoin);
 
         CrossyRoad.GameManager.startPage = "ShopFromGame";

@@ -121,7 +121,7 @@ public class DefendFarmTests : HostTests
         Farm(2, new Dictionary<int, string> { { 1, "Fox" }, { 10, "Rabbit" } });
         Spin("Circle2", 0);
         var rabbit = At(11);
-        Assert.Equal("animalGray", rabbit.animalSprite.material.name);
+        Assert.Contains("Canvas/Farm/Board/Rabbit/Picture: [sprite animal, material animalGray]", host.Show());
         Assert.Equal(3, rabbit.animalAnimator.GetInteger("State"));
         Assert.True(Shown("Canvas/Farm/Lose"));
         Assert.Contains("[sound] AudioManager plays gameFail", Engine.Lines);

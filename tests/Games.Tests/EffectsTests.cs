@@ -117,7 +117,7 @@ public class EffectsTests : HostTests
     public void TheLightsFadeToNothingAndRemoveThemselves()
     {
         host.Frames(2);
-        Assert.InRange(Find("Light").GetComponent<Light>().intensity, 0.1f, 7);
+        Assert.Contains("Light[intensity 6.41] lightScript", host.Tree("Light"));
         Assert.InRange(Find("LightLong").GetComponent<Light>().intensity, 0.1f, 5);
         host.Wait(0.5f);
         Assert.Null(Find("Light"));
@@ -141,10 +141,9 @@ public class EffectsTests : HostTests
     public void TheKunaiTurnsAtItsSpeeds()
     {
         host.Frames(1);
-        var kunai = Find("Kunai").transform;
-        float before = kunai.localEulerAngles.z;
+        Assert.StartsWith("Kunai (0, 0, 0) rot (0, 0, 6) ", host.Tree("Kunai"));
         host.Wait(0.25f);
-        Assert.Equal(90, kunai.localEulerAngles.z - before, 0);
+        Assert.StartsWith("Kunai (0, 0, 0) rot (0, 0, 96) ", host.Tree("Kunai"));
     }
 
     [Fact]

@@ -14,8 +14,7 @@ public class FlappyBirdTests : HostTests
     {
         host.Load("FlappyBird_MainMenu");
         host.Frames(1);
-        host.Click("Canvas/Start");
-        host.Frames(1);
+        host.Button("Submit");
     }
 
     void Score(int points)

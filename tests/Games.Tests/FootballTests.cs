@@ -44,8 +44,7 @@ public class FootballTests : HostTests
         host.Frames(2);
         host.Click("Canvas/Left");
         host.Wait(0.5f);
-        host.Click("Canvas/Start");
-        host.Frames(2);
+        host.Button("Submit");
         Assert.Equal("HeadSoccer_Game", Engine.ActiveScene);
         Assert.Equal(2, PlayerPrefsManager.FootballPrefs.LoadCurrentRole());
         Assert.InRange(CpuController.selectedCpuAvatar, 0, 3);

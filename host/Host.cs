@@ -156,7 +156,7 @@ public class Host
         sb.AppendLine(new string(' ', depth * 2) + t.gameObject.name + " " + V(t.localPosition) + " rot " + V(t.localEulerAngles) + " scale " + V(t.localScale) + " " + string.Join(" ", comps));
         for (int i = 0; i < t.childCount; i++) TreeOf(t.GetChild(i), depth + 1, sb);
     }
-    static string V(Vector3 v) => "(" + string.Join(", ", new[] { v.x, v.y, v.z }.Select(f => f.ToString("0.##", CultureInfo.InvariantCulture))) + ")";
+    static string V(Vector3 v) => "(" + string.Join(", ", new[] { v.x, v.y, v.z }.Select(f => (Math.Round(f, 2) + 0.0).ToString(CultureInfo.InvariantCulture))) + ")";
     /// <summary>The one or two values the scripts set on a component whose state the stand-in records.</summary>
     static string State(Component c)
     {

@@ -19,7 +19,7 @@ public static partial class Scenes
         Fill(audio);
         Effects("StarEffect", "Success1", "Success2", "Success3", "Success4", "Success5").effectCamera = uiCamera;
         var canvas = Ui("Canvas", null).transform;
-        Add<AndroidSDKManager>("AndroidSDKManager").messageParent = canvas;
+        AndroidSDK();
 
         var manager = Add<CrossyRoad.GameManager>("GameManager");
         manager.messageBoxPrefab = MessageBoxPrefab();

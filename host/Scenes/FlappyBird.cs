@@ -44,12 +44,6 @@ public static partial class Scenes
         exit.exitButton = Button("Exit", canvas, "退出");
         exit.useExitBox = true;
         exit.eb = ExitBox(canvas);
-
-        // The payment bridge lives across scenes; its restart box uses the message box prefab,
-        // which the other games' GameManagers hand to MessageBox as this scene does.
-        var sdk = Add<AndroidSDKManager>("AndroidSDKManager");
-        sdk.messageParent = canvas;
-        MessageBox.messageBoxObj = MessageBoxPrefab();
     }
 
     /// <summary>FlappyBird's game: the bird, the column spawner, the scenery, the HUD and the panels as groups.</summary>
@@ -72,7 +66,7 @@ public static partial class Scenes
         bird.gameObject.AddComponent<Rigidbody2D>();
         bird.gameObject.AddComponent<CircleCollider2D>();
         follow.target = bird.transform;
-        Go("top").AddComponent<BoxCollider2D>().transform.position = new Vector3(0, 5.5f, 0);
+        Go("top", cam.transform).AddComponent<BoxCollider2D>().transform.localPosition = new Vector3(0, 5.5f, 10);
         for (int i = 0; i < 2; i++)
         {
             var ground = Go("Ground" + (i + 1));
@@ -82,8 +76,9 @@ public static partial class Scenes
             ground.AddComponent<SpriteRenderer>().sprite = Sprite("ground");
         }
 
-        var spawner = Go("ColumnSpawner").AddComponent<ColumnSpawnScript>();
-        spawner.transform.position = new Vector3(10, 0, 0);
+        // The spawner and the ceiling travel with the camera, as the Scroller does.
+        var spawner = Go("ColumnSpawner", cam.transform).AddComponent<ColumnSpawnScript>();
+        spawner.transform.localPosition = new Vector3(10, 0, 10);
         spawner.columnPrefab = Prefab(() =>
         {
             var column = Go("Column");

@@ -114,6 +114,13 @@ public static class Kit
         return null;
     }
 
+    /// <summary>The payment bridge, with its own canvas for the restart box: it travels with the bridge across scenes.</summary>
+    public static void AndroidSDK()
+    {
+        var sdk = Add<AndroidSDKManager>("AndroidSDKManager");
+        sdk.messageParent = Ui("Canvas", sdk.transform).transform;
+    }
+
     /// <summary>The message box prefab: a text and the OK and Cancel buttons.</summary>
     public static GameObject MessageBoxPrefab() => Prefab(() =>
     {

@@ -18,8 +18,7 @@ public static partial class Scenes
         Fill(audio);
         Effects("Success1", "Success2", "Success3", "Success4", "Success5", "StarEffect").effectCamera = cam;
         var canvas = Ui("Canvas", null).transform;
-        var sdk = Add<AndroidSDKManager>("AndroidSDKManager");
-        sdk.messageParent = canvas;
+        AndroidSDK();
 
         var manager = Add<GameManager>("GameManager");
         Fill(manager);

@@ -94,8 +94,16 @@ public static partial class Scenes
         ui.lightImg = Image("Light", over.transform);
         ui.playerImg = Image("PlayerHead", Ui("Player", over.transform).transform);
         ui.cpuImg = Image("CpuHead", Ui("Cpu", over.transform).transform);
-        ui.playerTP = Tween(ui.playerImg.transform.parent.gameObject, Vector3.zero, new Vector3(-500, 0, 0), 0.5f, true);
-        ui.cpuTP = Tween(ui.cpuImg.transform.parent.gameObject, Vector3.zero, new Vector3(500, 0, 0), 0.5f, true);
+        var player = ui.playerImg.transform.parent.gameObject;
+        var cpu = ui.cpuImg.transform.parent.gameObject;
+        ui.playerTP = Tween(player, Vector3.zero, new Vector3(-500, 0, 0), 0.5f, true);
+        ui.cpuTP = Tween(cpu, Vector3.zero, new Vector3(500, 0, 0), 0.5f, true);
+        // The winner's head grows, the loser's tilts.
+        ui.playerTS = Scale(player, Vector3.one * 0.9f, Vector3.one, 0.5f, false);
+        ui.cpuTS = Scale(cpu, Vector3.one * 0.9f, Vector3.one, 0.5f, false);
+        (ui.playerTR = player.AddComponent<TweenRot>()).to = new Vector3(0, 0, 15);
+        (ui.cpuTR = cpu.AddComponent<TweenRot>()).to = new Vector3(0, 0, -15);
+        ui.playerTR.enabled = ui.cpuTR.enabled = false;
         ui.playerSuccessLight = Image("SuccessLight", over.transform, "successLight").gameObject;
         ui.playerSuccessLight.SetActive(false);
         Button("Restart", over.transform, "再来一局", ui.Btn_Restart);
@@ -108,5 +116,15 @@ public static partial class Scenes
         counter.number = new[] { Sprite("number3"), Sprite("number2"), Sprite("number1") };
         Add<GameController>("GameController").uiManager = ui;
         Add<CpuController>("Cpu");
+
+        // The ball and the two goal mouths; the engine reports the ball entering a mouth (touch Ball GoalRight).
+        Go("Ball").AddComponent<CircleCollider2D>();
+        foreach (var (side, x) in new[] { ("GoalLeft", -8), ("GoalRight", 8) })
+        {
+            var goal = Go(side).AddComponent<GoalMouth>();
+            goal.transform.position = new Vector3(x, -3, 0);
+            goal.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            goal.playerScores = x > 0;
+        }
     }
 }

@@ -61,6 +61,21 @@ public class CrossyRoadTests : HostTests
     }
 
     [Fact]
+    public void AFailedStartCheckShowsTheRestartBoxAfterAReloadAndItsOkQuits()
+    {
+        Open();
+        Open();
+        host.Send("AndroidSDKManager", "InitIntent", "ok");
+        Assert.Null(MessageBox.instance);
+        host.Send("AndroidSDKManager", "InitIntent", "fail");
+        Assert.Contains("AndroidSDKManager/Canvas/MessageBox(Clone)/Text: \"为了更好游戏体验，请重新启动游戏。\"", Show());
+        Assert.DoesNotContain("MessageBox(Clone)/Cancel", Show());
+        Assert.False(Engine.QuitRequested);
+        host.Button("Submit");
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
     public void RolesAreBoughtForTheirPriceEquippedAndPreviewed()
     {
         PlayerPrefs.SetInt("CrossyRoad_GameCoin", 1000);

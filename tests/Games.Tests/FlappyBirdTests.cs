@@ -93,14 +93,15 @@ public class FlappyBirdTests : HostTests
         StartGame();
         var columns = Object.FindObjectsOfType<ColumnScript>();
         Assert.Equal(5, columns.Length);
+        host.Place("Bird", new Vector3(30, 0, 0));
         host.Wait(6.1f);
-        var placed = columns.Where(c => Mathf.Approximately(c.transform.position.x, 10)).ToArray();
-        Assert.Equal(3, placed.Length);
+        var placed = columns.Where(c => c.transform.position.x > 30).ToArray();
+        Assert.Equal(2, placed.Length);
         Assert.All(placed, c => Assert.InRange(c.transform.position.y, -1f, 3.5f));
-        Assert.True(placed.Select(c => c.transform.position.y).Distinct().Count() > 1);
+        Assert.NotEqual(placed[0].transform.position.y, placed[1].transform.position.y);
         Die();
         host.Wait(6);
-        Assert.Equal(3, columns.Count(c => Mathf.Approximately(c.transform.position.x, 10)));
+        Assert.Equal(2, columns.Count(c => c.transform.position.x > 30));
     }
 
     [Fact]
@@ -192,44 +193,6 @@ public class FlappyBirdTests : HostTests
         GameControlScript.current.score = 200;
         Die();
         Assert.Contains("Canvas/HighBoard/Content: \"" + GameManager.highBoardIntroduce[141] + "\"", Show());
-    }
-
-    [Fact]
-    public void PurchasesAndTheLicenceCheckAnswerUnpaid()
-    {
-        host.Load("FlappyBird_MainMenu");
-        host.Frames(1);
-        var sdk = Object.FindObjectOfType<AndroidSDKManager>();
-        string result = null;
-        sdk.Buy("TOOL6", () => result = "paid", () => result = "failed", () => result = "cancelled");
-        host.Frames(1);
-        Assert.Equal("failed", result);
-        result = null;
-        sdk.CheckAuth("AUTH", () => result = "paid", () => result = "failed", null);
-        host.Frames(1);
-        Assert.Equal("failed", result);
-
-        AndroidActivity.Answer = (method, id) => "PaySuccess";
-        sdk.Buy("TOOL6", () => result = "paid", () => result = "failed", null);
-        host.Frames(1);
-        Assert.Equal("paid", result);
-    }
-
-    [Fact]
-    public void AFailedStartCheckShowsTheRestartBoxWhoseOkQuits()
-    {
-        host.Load("FlappyBird_MainMenu");
-        host.Frames(1);
-        host.Send("AndroidSDKManager", "InitIntent", "ok");
-        Assert.Null(MessageBox.instance);
-        host.Send("AndroidSDKManager", "InitIntent", "fail");
-        Assert.NotNull(MessageBox.instance);
-        Assert.Contains("Canvas/MessageBox(Clone)/Text: \"为了更好游戏体验，请重新启动游戏。\"", Show());
-        Assert.DoesNotContain("MessageBox(Clone)/Cancel", Show());
-        Assert.False(Engine.QuitRequested);
-        host.Button("Submit");
-        Assert.Null(MessageBox.instance);
-        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]

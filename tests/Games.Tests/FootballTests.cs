@@ -98,8 +98,8 @@ public class FootballTests : HostTests
         PlayerPrefsManager.FootballPrefs.SaveCurrentRole(3);
         CpuController.selectedCpuAvatar = 1;
         Match(2);
-        GameController.playerGoals = player;
-        GameController.cpuGoals = cpu;
+        for (int i = 0; i < player; i++) host.Touch("Ball", "GoalRight");
+        for (int i = 0; i < cpu; i++) host.Touch("Ball", "GoalLeft");
         host.Wait(5.2f);
         string show = Show();
         Assert.Contains("Canvas/MatchUI/GameOver/State: [sprite " + state + "Sprite]", show);

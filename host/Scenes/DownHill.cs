@@ -45,7 +45,9 @@ public static partial class Scenes
         var audio = Add<DownHill.AudioManager>("AudioManager");
         Audio(audio.gameObject, out audio.musicAS);
         audio.menuMusic = Clip("menuMusic"); audio.ok = Clip("ok"); audio.getItem = Clip("getItem"); audio.jump = Clip("jump"); audio.debuff = Clip("debuff");
-        Effects("Antidote", "Die_Poison", "grass", "sand", "Die_Fire", "poison", "water", "star", "Die_Spike", "Die_AI", "fire", "tnt");
+        var effects = Effects("Antidote", "Die_Poison", "grass", "sand", "Die_Fire", "poison", "water", "star", "Die_Spike", "Die_AI", "fire", "tnt");
+        // Fire burns on its tile and poison follows the player until they are taken away.
+        foreach (var e in effects.effectClasses.Where(e => e.key == "fire" || e.key == "poison")) e.effectObj.GetComponent<ParticleSystem>().loop = true;
 
         var manager = Add<GameManager>("GameManager");
         var canvas = Ui("Canvas", null).transform;
@@ -188,6 +190,8 @@ public static partial class Scenes
             model.SetActive(false);
             step.stepModels[(int)kind] = model;
         }
+        // One one-sided spike model serves both sides: the right-hand tile is the left one turned.
+        step.stepModels[(int)Step.StepType.HorizontalSpikeRight] = step.stepModels[(int)Step.StepType.HorizontalSpikeLeft];
         step.trees = new GameObject[6];
         step.trees[0] = Go("Tree1", step.transform);
         step.trees[1] = Go("Tree2", step.transform);
@@ -202,10 +206,12 @@ public static partial class Scenes
             step.trees[i] = item.gameObject;
         }
         foreach (var t in step.trees) t.SetActive(false);
+        // The spikes sit in their models: 0 vertical, 1 one-sided, 2 and 3 the two sides of the both-sided trap.
+        var spikeModels = new[] { Step.StepType.VerticalSpike, Step.StepType.HorizontalSpikeLeft, Step.StepType.HorizontalSpikeBoth, Step.StepType.HorizontalSpikeBoth };
         step.spikes = new Transform[4];
         for (int i = 0; i < 4; i++)
         {
-            var spike = Go("Spike" + i, step.transform).AddComponent<SpikeTrigger>();
+            var spike = Go("Spike" + i, step.stepModels[(int)spikeModels[i]].transform).AddComponent<SpikeTrigger>();
             spike.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             step.spikes[i] = spike.transform;
         }

@@ -114,6 +114,8 @@ public class DownHillTests : HostTests
     public void FireKillsWithoutAShieldAndTheShieldPickupProtectsForEightLandings()
     {
         Play("1 47 1 1");
+        host.Wait(5);
+        Assert.True(Shown("Effects/fire(Clone)"));
         Hop("L");
         Assert.True(Over);
         Assert.False(Player.gameObject.activeSelf);
@@ -156,8 +158,11 @@ public class DownHillTests : HostTests
 
         Play("1 48 1 1", "1 11 1 1 1");
         Hop("LL");
+        host.Wait(2);
+        Assert.Equal(Player.transform.position + Vector3.up, Engine.Find("Effects/poison(Clone)", false).transform.position);
         host.Touch("Player", "Game/Steps/2,1/AntidoteItem");
         Assert.Equal(-1, Player.poisonMove);
+        Assert.False(Shown("Effects/poison(Clone)"));
         Hop("LRLRLR");
         Assert.False(Over);
     }
@@ -231,24 +236,34 @@ public class DownHillTests : HostTests
     }
 
     [Fact]
-    public void SpikesBusesAndAMissingTileKill()
+    public void SpikesOnSpikeTilesAndAMissingTileKill()
     {
-        Play();
-        host.Touch("Player", "Game/Steps/3,1/Spike0");
+        Play("1 43 1 1");
+        Assert.DoesNotContain("Spike", host.Tree("Game/Steps/1,0"));
+        host.Touch("Player", "Game/Steps/1,1/VerticalSpike/Spike0");
         Assert.True(Over);
 
-        Play("60 62 62 64");
-        Hop("L");
-        host.Touch("Player", "Bus(Clone)");
-        Assert.True(Over);
-
-        Play();
+        Play("1 43 1 1");
         Player.enableShield = true;
-        host.Touch("Player", "Game/Steps/3,1/Spike0");
+        host.Touch("Player", "Game/Steps/1,1/VerticalSpike/Spike0");
         Assert.False(Over);
         Hop("LLLL");
         Assert.False(Over);
         Hop("L");
+        Assert.True(Over);
+    }
+
+    [Fact]
+    public void EachRoadOfTheMapCarriesOneBusOrAnimalThatTravelsAlongItAndKills()
+    {
+        UnityEngine.Random.InitState(1);
+        Play();
+        var movers = Object.FindObjectsOfType<MovingAI>();
+        Assert.Equal(2, movers.Length);
+        var before = movers.Select(m => m.transform.position.x).ToArray();
+        host.Wait(1);
+        Assert.All(movers.Select((m, i) => m.transform.position.x - before[i]), dx => Assert.True(System.Math.Abs(dx) > 0.5f));
+        host.Touch("Player", "Bus(Clone)");
         Assert.True(Over);
     }
 

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// One shared instance per type. Instance is found on first use, so it is valid before the
-/// target's own Awake; subclasses keep their own Awake, OnEnable and Start.
+/// One shared instance per type. Instance is found on first use, an active one first, else an
+/// inactive one, so it is valid before the target's own Awake; subclasses keep their own Awake,
+/// OnEnable and Start.
 /// </summary>
 public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -12,7 +13,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
         get
         {
             if (instance == null)
-                instance = FindObjectOfType<T>();
+                instance = FindObjectOfType<T>() ?? FindObjectOfType<T>(true);
             return instance;
         }
     }

@@ -83,8 +83,9 @@ public static partial class Scenes
 
         var drawPage = Ui("LuckyDraw", home.transform);
         var draw = drawPage.AddComponent<LuckyDrawUIManager>();
-        draw.snakerSkins = Enumerable.Range(0, 3).Select(i => SkinCard("Card" + i, drawPage.transform)).ToArray();
         OpenBox(draw.gameObject, out draw.boxTrans, out draw.downBoxTrans, out draw.decorationTrans, out draw.openBoxTm);
+        // The reward cards pop in with the light, whose scale OnEnable rewinds, so a reopened panel hides the last rewards.
+        draw.snakerSkins = Enumerable.Range(0, 3).Select(i => SkinCard("Card" + i, draw.openBoxTm[1].transform)).ToArray();
         draw.coinDataUI = CoinLabel(drawPage.transform);
         Fill(draw);
 

@@ -191,7 +191,7 @@ namespace Snaker
         public void GameOver(bool deadByHit)
         {
             // Takes a working copy of the stored experience. The rewards below are added to the
-            // copy, and LoadShop writes it back.
+            // copy, and the game over screen (GameUIManager.GameOver) stores it.
             GameData.experience = GameData.Experience;
             Umeng.GA.FinishLevel(gameMode.ToString());
             gameState.EnterToNextState();

@@ -314,8 +314,9 @@ namespace Snaker
                     {
                         Singleton<GameController>.Instance.itemSpawner.itemPool.Push(this);
                         livingTime = 0;
-                        // A ball that expires takes its arrow hint with it, as one that is eaten does.
-                        Singleton<GameController>.Instance.itemSpawner.HideArrowTips();
+                        // A ball that expires takes its arrow hint with it, unless the next ball has its own.
+                        if (!Singleton<GameController>.Instance.itemSpawner.itemPool.UsingList.Exists(obj => obj.itemState == ItemState.BALL))
+                            Singleton<GameController>.Instance.itemSpawner.HideArrowTips();
                     }
                     break;
                 case ItemState.CANDY:

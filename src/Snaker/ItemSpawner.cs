@@ -124,6 +124,7 @@ namespace Snaker
                 Item ball = itemPool.Pop(true);
                 ball.transform.position = Singleton<GameController>.Instance.cAlivingBoundary.RandomArea(Vector2.one * 5);//bound shouldn't too closer to the border, so set 5 grids (each grid is 1000)
                 ball.Init(Item.ItemState.BALL);
+                StopCoroutine("ShowArrowTips");
                 StartCoroutine("ShowArrowTips", ball.transform);
             }
         }

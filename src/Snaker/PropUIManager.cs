@@ -189,7 +189,6 @@ public class PropUIManager : MonoBehaviour {
 	}
 
 	void LoadShop(){
-		// The saved experience stays as it is: no match has been played yet.
 		GameManager.startScene = "Home";
 		GameManager.startPage = "ShopFromGame";
 		// The active scene is reloaded; startScene and startPage tell it to open the shop from the

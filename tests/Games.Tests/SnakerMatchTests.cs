@@ -317,14 +317,20 @@ public class SnakerMatchTests : HostTests
     [Fact]
     public void CompetitionDropsABallWithAnArrowThatGoesWhenTheBallExpires()
     {
-        // With the optimisation on a ball lasts 15 s, so it expires before the next one drops.
-        Snaker.GameController.enableOptimization = true;
         Play(Mode.COMPETITION);
         Calm();
         Roam(30.1f);
-        Assert.Single(Ctrl.itemSpawner.itemPool.UsingList.Where(i => i.itemState == Item.ItemState.BALL));
         Assert.True(Shown("Canvas/GameUI/Hud/ArrowTip"));
+        var first = Ctrl.itemSpawner.itemPool.UsingList.Single(i => i.itemState == Item.ItemState.BALL);
+        first.transform.position = new Vector3(80, 45, 0);
+        Player.transform.position = new Vector3(-80, 0, 0);
+        // A ball lasts 30 s, so it expires just after the next one drops with its own arrow.
+        Roam(30.1f);
         var ball = Ctrl.itemSpawner.itemPool.UsingList.Single(i => i.itemState == Item.ItemState.BALL);
+        Assert.NotEqual(first, ball);
+        Assert.True(Shown("Canvas/GameUI/Hud/ArrowTip"));
+        // With the optimisation on a ball lasts 15 s, so it expires before the next one drops.
+        Snaker.GameController.enableOptimization = true;
         ball.transform.position = new Vector3(80, 45, 0);
         Player.transform.position = new Vector3(-80, 0, 0);
         Roam(15.1f);
@@ -362,6 +368,21 @@ public class SnakerMatchTests : HostTests
         Player.transform.position = area.transform.position;
         host.Frames(2);
         Assert.False(Player.transform.parent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SurvivalSellsTheShieldOnItsBoostScreenAndTheShieldBreaks()
+    {
+        Play(Mode.SURVIVAL, false);
+        host.Click("Canvas/GameUI/Prop/Shield");
+        host.Click("MessageBox(Clone)/OK");
+        Assert.Contains("Canvas/GameUI/Header/coinTxt: \"金币：150\"", Show());
+        Assert.Contains("Canvas/GameUI/Prop/Shield/Text: \"已开启\"", Show());
+        host.Click("Canvas/GameUI/Prop/Close");
+        HitEnemyBody();
+        host.Wait(1.2f);
+        Assert.Equal(0, GameData.UnBeatableChance);
+        Assert.True(Player.transform.parent.gameObject.activeSelf);
     }
 
     [Fact]

@@ -73,7 +73,7 @@ public static partial class Scenes
         Button("Back", headPage.transform, "返回", menu.LoadMainMenu);
         pages.Add(("Head", new[] { headPage }));
 
-        var drawPage = RoleDraw("LuckyDraw", home.transform);
+        var drawPage = RoleDraw("LevelUpDraw", home.transform);
         var boxesPage = Ui("LuckyBoxes", home.transform);
         var boxes = boxesPage.AddComponent<CrossyRoad.LuckyBoxesUIManager>();
         boxes.luckDrawObj = drawPage;
@@ -151,7 +151,8 @@ public static partial class Scenes
         Fill(red);
         ui.redPacketObj = packet;
 
-        var levelUpDraw = RoleDraw("LevelUpDraw", gameUI.transform);
+        // The panel named LuckyDraw keeps its box unopened after the shakes: the one in the run.
+        var levelUpDraw = RoleDraw("LuckyDraw", gameUI.transform);
         var balancePanel = Ui("GameBalance", gameUI.transform);
         var balance = balancePanel.AddComponent<GameBalanceUIManager>();
         balance.luckyDrawObj = levelUpDraw;

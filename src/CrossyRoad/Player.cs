@@ -4,7 +4,7 @@ namespace CrossyRoad
 {
 	/// <summary>
 	/// The runner: the arrow keys hop one cell while the run is on, Up forward along +x (the
-	/// distance), Down back, Left and Right across. A car or a train kills it unless the shield
+	/// distance), Down back but not behind the start, Left and Right across. A car or a train kills it unless the shield
 	/// holds; the shield then breaks.
 	/// </summary>
 	public class Player : Singleton<Player>
@@ -22,7 +22,7 @@ namespace CrossyRoad
 			{
 				transform.localPosition += Vector3.right;
 			}
-			else if (Input.GetKeyDown(KeyCode.DownArrow))
+			else if (Input.GetKeyDown(KeyCode.DownArrow) && transform.localPosition.x > 0)
 			{
 				transform.localPosition += Vector3.left;
 			}

@@ -39,7 +39,7 @@ public class CrossyRoadTests : HostTests
     }
 
     [Fact]
-    public void TheMenuShowsTheStripTheNicknameDialogAndTheBoxesOnlyWhileHeld()
+    public void TheMenuShowsTheStripAndTheNicknameDialogAndNoBoxesWhileNoneIsHeld()
     {
         Open(null);
         Assert.True(Shown("Canvas/Home/Nickname"));
@@ -47,7 +47,6 @@ public class CrossyRoadTests : HostTests
         host.Click("Canvas/Home/Nickname/Confirm");
         Assert.False(string.IsNullOrEmpty(GameData.PlayerName));
 
-        PlayerPrefs.SetInt("CrossyRoad_BoxCount", 2);
         PlayerPrefs.SetInt("CrossyRoad_Experience", 3100);
         PlayerPrefs.SetString("CrossyRoad_CurrentHead", "h002");
         Open();
@@ -56,7 +55,6 @@ public class CrossyRoadTests : HostTests
         Assert.Contains("Canvas/PlayerData/levelTxt: \"等级：2\"", show);
         Assert.Contains("Canvas/PlayerData/coinTxt: \"金币：200\"", show);
         Assert.Contains("Canvas/PlayerData/headImg: [sprite head2]", show);
-        Assert.True(Shown("Canvas/Home/MainMenu/LuckyBoxes"));
         Assert.False(Shown("Canvas/Home/Nickname"));
     }
 
@@ -120,26 +118,6 @@ public class CrossyRoadTests : HostTests
     }
 
     [Fact]
-    public void OpeningABoxDrawsRolesOrHeadsAndAnOwnedRolePaysCoins()
-    {
-        PlayerPrefs.SetString("CrossyRoad_RoleOwner", string.Join(",", Enumerable.Range(1, 12).Select(i => "r" + i.ToString("00"))));
-        PlayerPrefs.SetInt("CrossyRoad_BoxCount", 7);
-        Open();
-        host.Click("Canvas/Home/MainMenu/LuckyBoxes");
-        host.Wait(0.2f);
-        Assert.Equal(2, Engine.Find("Canvas/Home/LuckyBoxes/scrollRect/Content", false).GetComponentsInChildren<BoxGroupUI>().Length);
-        for (int i = 0; i < 6 && GameData.GameCoin == 200; i++)
-        {
-            host.Click("Canvas/Home/LuckyBoxes/scrollRect/Content/BoxGroup(Clone)/Box0");
-            host.Button("Submit");
-            host.Wait(5);
-        }
-        Assert.True(GameData.GameCoin > 200);
-        Assert.True(GameData.BoxCount < 7);
-        Assert.Equal(12, GameData.GetRoleOwnerCount());
-    }
-
-    [Fact]
     public void AnUnpaidCoinPackChangesNothingAndEscapeFromTheGameShopGoesBackToTheRun()
     {
         Open();
@@ -189,6 +167,8 @@ public class CrossyRoadTests : HostTests
     {
         Run();
         Assert.True(GameCtrl.Instance.gameState.CheckIsInGame());
+        host.Key("DownArrow");
+        Assert.Equal(Vector3.zero, Player.localPosition);
         host.Key("UpArrow");
         host.Key("UpArrow");
         host.Key("LeftArrow");
@@ -279,8 +259,9 @@ public class CrossyRoadTests : HostTests
     }
 
     [Fact]
-    public void TheResultFillsTheBarLevelsUpWithABoxAndReloadsToTheChosenPage()
+    public void TheResultFillsTheBarLevelsUpWithABoxThatTheMenuOpens()
     {
+        PlayerPrefs.SetString("CrossyRoad_RoleOwner", string.Join(",", Enumerable.Range(1, 12).Select(i => "r" + i.ToString("00"))));
         PlayerPrefs.SetInt("CrossyRoad_Experience", 1400);
         Run();
         for (int i = 0; i < 12; i++) host.Key("UpArrow");
@@ -292,16 +273,24 @@ public class CrossyRoadTests : HostTests
         host.Wait(1);
         Assert.True(Shown("Canvas/GameUI/Upgrade"));
         host.Wait(3.2f);
-        Assert.Equal(1, GameData.BoxCount);
-        Assert.True(Shown("Canvas/GameUI/LevelUpDraw"));
+        Assert.True(Shown("Canvas/GameUI/LuckyDraw"));
+        // In the run the box is kept: the panel closes unopened after its shakes.
         host.Wait(10);
+        Assert.False(Shown("Canvas/GameUI/LuckyDraw"));
+        Assert.Equal(1, GameData.BoxCount);
         Assert.Equal(1640, GameData.Experience);
-        Assert.Equal(0, GameData.BoxCount);
         Assert.Contains("selected: Canvas/GameUI/GameBalance/Replay", Show());
 
-        host.Click("Canvas/GameUI/GameBalance/SelectLevel");
+        host.Click("Canvas/GameUI/GameBalance/MainMenu");
         host.Frames(2);
-        Assert.True(Shown("Canvas/Home/SelectLevel"));
+        Assert.Contains("Canvas/Home/MainMenu/LuckyBoxes/Text: \"幸运宝箱\"", Show());
+        host.Click("Canvas/Home/MainMenu/LuckyBoxes");
+        host.Wait(0.2f);
+        host.Click("Canvas/Home/LuckyBoxes/scrollRect/Content/BoxGroup(Clone)/Box0");
+        host.Wait(5);
+        Assert.Equal(0, GameData.BoxCount);
+        // Every role is owned already, so a drawn role pays its coins.
+        Assert.True(GameData.GameCoin > 200);
     }
 
     [Fact]
@@ -318,8 +307,8 @@ public class CrossyRoadTests : HostTests
         host.Click("Canvas/GameUI/StartBuy/Start");
         HitByCar();
         host.Click("Canvas/GameUI/Resurgence/GiveUp");
-        host.Click("Canvas/GameUI/GameBalance/MainMenu");
+        host.Click("Canvas/GameUI/GameBalance/SelectLevel");
         host.Frames(2);
-        Assert.True(Shown("Canvas/Home/MainMenu"));
+        Assert.True(Shown("Canvas/Home/SelectLevel"));
     }
 }

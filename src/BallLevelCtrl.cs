@@ -53,11 +53,12 @@ public class BallLevelCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the pieces back as they were before move index; false when that move is not recorded.
+    /// Puts the pieces back as they were before move index; false when that move is not recorded
+    /// or a piece is still moving.
     /// </summary>
     public bool RevertToLastMove(int index)
     {
-        if (index < 0 || index >= moveStates.Count)
+        if (index < 0 || index >= moveStates.Count || AnyPieceMoving())
             return false;
         Restore(moveStates[index]);
         moveStates.RemoveRange(index, moveStates.Count - index);

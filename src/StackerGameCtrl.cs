@@ -40,8 +40,13 @@ public class StackerGameCtrl : Singleton<StackerGameCtrl>
     {
         StopAllCoroutines();
         CancelInvoke();
+        // The old pieces go out at once: destroyed only at the end of the frame, one left outside
+        // the boundary would fail the new level.
         foreach (Transform old in stackerParent)
+        {
+            old.gameObject.SetActive(false);
             Destroy(old.gameObject);
+        }
         currentLevel = PlayerPrefsManager.StackerPrefs.LoadCurrentLevel();
         levelNameTxt.text = stackerData.GetLevelNameByIndex(currentLevel);
         spawnPos = stackerData.GetLevelSpawnPosByIndex(currentLevel);

@@ -8,7 +8,7 @@ public static partial class Scenes
     /// <summary>
     /// The fifteen ball puzzle levels, a row of cells each (top row at z 0, then -1, ...):
     /// B ball, G goal, Y yellow cross, R red cross, r red ball, O obstacle, # wall, . floor.
-    /// A wall rings every level.
+    /// A wall rings every level. Each can be won within its moves with pieces rolling until blocked.
     /// </summary>
     static readonly string[][] BallLevels =
     {
@@ -16,17 +16,17 @@ public static partial class Scenes
         new[] { "B....", "....G" },
         new[] { "B.Y..", "....G" },
         new[] { "B..R.", ".....", "G...." },
-        new[] { "B....", ".O...", "....G" },
+        new[] { "B....", ".O.#.", "....G" },
         new[] { "B...r", ".....", "G...." },
         new[] { "B.Y.G", "..R.." },
         new[] { "B....", "#.#..", "G...." },
-        new[] { "B..O.", ".Y...", "...RG" },
+        new[] { "B..O.", ".Y...", "..#RG" },
         new[] { "B....r", "......", "..#...", "G....." },
         new[] { "B.R...", "......", "Y....G" },
         new[] { "B..#..", "..O...", "r....G" },
         new[] { "B.....", ".Y..R.", "......", ".....G" },
         new[] { "B..O..", "#....#", "..r...", "G....." },
-        new[] { "B.Y.R.", "......", "O....r", ".....G" },
+        new[] { "B.Y.R.", "....#.", "O....r", ".....G" },
     };
 
     /// <summary>RollingBall: the menu and level list ("Home"), the HUD, result and guide with the board ("Game").</summary>

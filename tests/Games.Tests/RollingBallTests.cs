@@ -169,6 +169,30 @@ public class RollingBallTests : HostTests
     }
 
     [Fact]
+    public void TheNinthLevelIsWonWithItsFiveTilts()
+    {
+        Play(9);
+        Tilt("DownArrow", "Ball", 0, -2);
+        host.Place("Obstacle", new Vector3(3, 0, -2));
+        host.Wait(1);
+        Tilt("RightArrow", "Ball", 1, -2);
+        host.Place("Obstacle", new Vector3(4, 0, -2));
+        host.Wait(1);
+        Assert.False(Piece("Ball").GetComponent<RollingBall>().GetCanMoveByDir(Vector3.right));
+        Tilt("UpArrow", "Ball", 1, -1);
+        host.Touch("Ball", "YellowCross");
+        host.Place("Obstacle", new Vector3(4, 0, 0));
+        host.Wait(1);
+        Tilt("RightArrow", "Ball", 4, -1);
+        host.Wait(1);
+        Assert.Equal(1, Ctrl.moveLeft);
+        Tilt("DownArrow", "Ball", 4, -2);
+        host.Touch("Ball", "GamePoint");
+        host.Wait(1);
+        Assert.True(Ctrl.isWin);
+    }
+
+    [Fact]
     public void WinningTheLastLevelGivesTheClosingMessageAndReturnsToTheList()
     {
         Play(15);
@@ -222,6 +246,16 @@ public class RollingBallTests : HostTests
         host.Key("Alpha1");
         Assert.True(Shown("Canvas/Home/Level"));
         Assert.False(Shown("Board/Level5"));
+
+        // No undo while the pieces still roll: the move stays spent.
+        Play(2);
+        host.Key("RightArrow");
+        host.Frames(5);
+        host.Key("Escape");
+        host.Place("Ball", new Vector3(4, 0, 0));
+        host.Wait(1);
+        Assert.Equal(1, Ctrl.moveLeft);
+        Assert.Equal(new Vector3(4, 0, 0), Piece("Ball").transform.position);
     }
 
     [Fact]

@@ -138,6 +138,8 @@ public class StackerTests : HostTests
         Assert.Null(Engine.Find("Stackers/Stacker3", false));
         host.Click("Canvas/Fail/Restart");
         host.Frames(2);
-        Assert.Equal(new Vector3(0, 6, 0), Piece("Stacker1").transform.position);
+        Assert.False(Shown("Canvas/Fail"));
+        host.Key("LeftArrow");
+        Assert.Equal(new Vector3(-0.25f, 6, 0), Piece("Stacker1").transform.position);
     }
 }

@@ -73,11 +73,12 @@ public static partial class Scenes
 
         var kinds = new[] { "Fox", "Eagle", "Dino", "Rabbit", "Chick", "Cow", "RabbitFood", "ChickFood", "CowFood", "RabbitWater", "ChickWater", "CowWater" };
         ctrl.animalInfos = kinds.Select((k, i) => new GameCtrl.AnimalInfo { kind = k, index = i, offset = new Vector3(0, 10, 0) }).ToList();
+        // No predator starts within 200 units of its prey; each level can be won by spins.
         ctrl.levels = new List<GameCtrl.LevelData>
         {
             FarmLevel(2, "Rabbit", "RabbitEat", "", "Chick", "", "", "RabbitFood", "", "", "Chick"),
-            FarmLevel(0, "Cow", "", "CowDrink", "", "CowWater", "", "", "Fox", "Rabbit"),
-            FarmLevel(1, "Chick", "Eagle", "", "ChickEatDrink", "", "", "ChickFood", "", "ChickWater"),
+            FarmLevel(0, "Cow", "", "CowDrink", "", "CowWater", "", "Fox", "", "Rabbit"),
+            FarmLevel(1, "Chick", "", "Eagle", "ChickEatDrink", "", "", "ChickFood", "", "ChickWater"),
         };
 
         ctrl.circlePrefab = Prefab(() =>

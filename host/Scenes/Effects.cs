@@ -27,6 +27,7 @@ public static partial class Scenes
         var fade = Add<FTME02_MeshFadeOut>("MeshFade");
         fade.meshObject = Go("Mesh", fade.transform).transform;
         fade.meshObject.gameObject.AddComponent<Animator>();
+        fade.fadeOutSwitch = true;
         Add<FTME02_MeshRotate>("MeshRotate").rotateSpeed = 1;
 
         var cameraRig = Go("CameraRig");

@@ -102,10 +102,13 @@ namespace DefendFarm
 		}
 
 		/// <summary>
-		/// Runs after each spin, once the animals have reached their new slots.
+		/// Runs after each spin, once the animals have reached their new slots. The board is out of
+		/// play until the check and the animals' lunges are over, so no other spin moves them
+		/// meanwhile.
 		/// </summary>
 		public IEnumerator CheckGameEnded()
 		{
+			gameState.CurState = GameStateClass.GameState.Result;
 			yield return new WaitForSeconds(GameCircle.cSpinTime + 0.05f);
 			bool eaten = false;
 			foreach (Animal animal in animalList.ToArray())
@@ -121,7 +124,12 @@ namespace DefendFarm
 			foreach (Animal animal in animalList.ToArray())
 				animal.CheckAnimalHaveDinner();
 			if (!animalList.Exists(obj => obj.animalType.Contains("Eat") || obj.animalType.Contains("Drink")) && EachKindTogether())
+			{
 				EndLevel(true);
+				yield break;
+			}
+			yield return new WaitForSeconds(0.22f);
+			gameState.CurState = GameStateClass.GameState.Playing;
 		}
 
 		/// <summary>

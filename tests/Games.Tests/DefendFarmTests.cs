@@ -30,6 +30,46 @@ public class DefendFarmTests : HostTests
     void Spin(string circle, int button) { host.Click("Board/" + circle + "/Spin" + button); host.Wait(0.6f); }
 
     [Fact]
+    public void EachSceneLevelIsWonBySpinsAlone()
+    {
+        host.Load("DefendFarm");
+        host.Wait(0.6f);
+        var levels = new[]
+        {
+            new[] { ("Circle1", 3), ("Circle2", 1), ("Circle2", 1), ("Circle1", 3), ("Circle1", 3), ("Circle1", 3), ("Circle2", 1), ("Circle2", 1) },
+            new[] { ("Circle1", 0), ("Circle2", 0), ("Circle1", 0), ("Circle1", 0), ("Circle2", 0) },
+            new[] { ("Circle1", 0), ("Circle2", 2), ("Circle2", 2), ("Circle1", 1), ("Circle2", 2), ("Circle1", 0), ("Circle1", 0) },
+        };
+        foreach (var spins in levels)
+        {
+            foreach (var (circle, button) in spins)
+            {
+                Assert.False(Shown("Canvas/Farm/Win"));
+                Spin(circle, button);
+            }
+            Assert.Contains("Canvas/Farm/Win/Title: \"过关！\"", host.Show());
+            host.Click("Canvas/Farm/Win/Next");
+            host.Wait(0.6f);
+        }
+        Assert.Equal(0, Ctrl.currentLevel);
+    }
+
+    [Fact]
+    public void NoSpinMovesTheAnimalsWhileTheLastSpinIsJudged()
+    {
+        host.Load("DefendFarm");
+        host.Wait(0.6f);
+        host.Click("Board/Circle2/Spin1");
+        host.Frames(17);
+        host.Click("Board/Circle1/Spin3");
+        host.Wait(1);
+        var slots = Ctrl.animalList.Select(a => Ctrl.animalPos.FindIndex(p => (p - a.rectTransform.localPosition).sqrMagnitude < 1)).ToList();
+        Assert.DoesNotContain(-1, slots);
+        Assert.Equal(slots.Count, slots.Distinct().Count());
+        Assert.Equal(1, Ctrl.moveStep);
+    }
+
+    [Fact]
     public void SpinningMovesTheAnimalsOfACircleToTheirNextSlotsBothWays()
     {
         // A cow that never finds food keeps the level from being won.

@@ -61,11 +61,7 @@ public class EffectsTests : HostTests
     public void TheMeshFadesOutWhileItsSwitchIsOn()
     {
         host.Frames(2);
-        var animator = Find("MeshFade/Mesh").GetComponent<Animator>();
-        Assert.Empty(animator.triggers);
-        Find("MeshFade").GetComponent<FTME02_MeshFadeOut>().fadeOutSwitch = true;
-        host.Frames(1);
-        Assert.Contains("FadeOut", animator.triggers);
+        Assert.Contains("Mesh (0, 0, 0) rot (0, 0, 0) scale (1, 1, 1) Animator[speed 1, triggers FadeOut]", host.Tree("MeshFade"));
     }
 
     [Fact]

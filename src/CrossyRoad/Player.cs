@@ -4,8 +4,8 @@ namespace CrossyRoad
 {
 	/// <summary>
 	/// The runner: the arrow keys hop one cell while the run is on, Up forward along +x (the
-	/// distance), Down back but not behind the start, Left and Right across. A car or a train kills it unless the shield
-	/// holds; the shield then breaks.
+	/// distance), Down back but not behind the start, Left and Right across. A car or a train
+	/// kills it unless the shield holds; the shield then breaks.
 	/// </summary>
 	public class Player : Singleton<Player>
 	{

@@ -60,7 +60,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Clone(original, parent, true, position, rotation);
         public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => Engine.LiveComponents().OfType<T>().FirstOrDefault(c => includeInactive || ((Component)(object)c).gameObject.activeInHierarchy);
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveComponents().OfType<T>().Where(c => ((Component)(object)c).gameObject.activeInHierarchy).ToArray();
         public static Object FindObjectOfType(Type t) => Engine.LiveComponents().FirstOrDefault(c => t.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);

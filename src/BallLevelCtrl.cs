@@ -19,6 +19,7 @@ public class BallLevelCtrl : MonoBehaviour
     private GameObject currentLevel;
     private Dictionary<GameObject, List<PieceState>> startStates = new Dictionary<GameObject, List<PieceState>>();
     private List<List<PieceState>> moveStates = new List<List<PieceState>>();
+    private HashSet<MovingObject> stoppedPieces = new HashSet<MovingObject>();
 
     /// <summary>
     /// Shows the level (1-based) as it was laid out, and hides the others.
@@ -50,6 +51,7 @@ public class BallLevelCtrl : MonoBehaviour
         if (moveStates.Count > index)
             moveStates.RemoveRange(index, moveStates.Count - index);
         moveStates.Add(Record());
+        stoppedPieces.Clear();
     }
 
     /// <summary>
@@ -73,6 +75,23 @@ public class BallLevelCtrl : MonoBehaviour
                 return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// Whether every piece has come to rest at least once since the last recorded move. On a
+    /// tilted board a piece at rest soon rolls again, so the pieces are seldom all at rest at once.
+    /// </summary>
+    public bool AllPiecesStoppedOnce()
+    {
+        bool allStopped = true;
+        foreach (MovingObject piece in currentLevel.GetComponentsInChildren<MovingObject>())
+        {
+            if (!piece.isMoving)
+                stoppedPieces.Add(piece);
+            else if (!stoppedPieces.Contains(piece))
+                allStopped = false;
+        }
+        return allStopped;
     }
 
     public GameObject FindPiece(string pieceName)

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The ball puzzle: the arrow keys tilt the board (gravity toward that side) at the cost of a
-/// move; once every piece has stopped the board is level again and the move is judged: the ball
-/// taken by the goal wins, a lost ball or no moves left loses.
+/// move; once every piece has stopped (once) the board is level again and the move is judged:
+/// the ball taken by the goal wins, a lost ball or no moves left loses.
 /// </summary>
 public class RollingBallGameCtrl : Singleton<RollingBallGameCtrl>
 {
@@ -74,7 +74,7 @@ public class RollingBallGameCtrl : Singleton<RollingBallGameCtrl>
             return;
         if (isTilting)
         {
-            if (levelCtrl.AnyPieceMoving())
+            if (!levelCtrl.AllPiecesStoppedOnce())
                 return;
             Physics.gravity = cLevelGravity;
             isTilting = false;

@@ -193,6 +193,42 @@ public class RollingBallTests : HostTests
     }
 
     [Fact]
+    public void TheLastLevelIsWonByItsShortestSixTiltsWhilePiecesRollAgainOnTheTiltedBoard()
+    {
+        Play(15);
+        Tilt("RightArrow", "Ball", 2, 0);
+        host.Place("Obstacle", new Vector3(4, 0, -2));
+        host.Touch("Ball", "YellowCross");
+        host.Wait(1);
+        host.Key("Escape");
+        Assert.Equal(7, Ctrl.moveLeft);
+        Assert.Equal(Vector3.zero, Piece("Ball").transform.position);
+        Tilt("RightArrow", "Ball", 2, 0);
+        host.Place("Obstacle", new Vector3(4, 0, -2));
+        host.Touch("Ball", "YellowCross");
+        host.Wait(1);
+        Tilt("DownArrow", "Ball", 2, -3);
+        host.Place("Obstacle", new Vector3(4, 0, -3));
+        host.Place("Ball_Red", new Vector3(5, 0, -3));
+        host.Touch("Ball_Red", "Wall");
+        host.Wait(1);
+        Tilt("RightArrow", "Ball", 4, -3);
+        host.Place("Obstacle", new Vector3(5, 0, -3));
+        host.Wait(1);
+        Tilt("UpArrow", "Ball", 4, -2);
+        host.Place("Obstacle", new Vector3(5, 0, 0));
+        host.Wait(1);
+        Tilt("RightArrow", "Ball", 5, -2);
+        host.Wait(1);
+        Assert.Equal(2, Ctrl.moveLeft);
+        Tilt("DownArrow");
+        host.Touch("Ball", "GamePoint");
+        host.Wait(1);
+        Assert.True(Ctrl.isWin);
+        Assert.Equal(1, Ctrl.moveLeft);
+    }
+
+    [Fact]
     public void WinningTheLastLevelGivesTheClosingMessageAndReturnsToTheList()
     {
         Play(15);

@@ -80,8 +80,8 @@ public class Host
         Frames(1);
     }
     public void Select(string path) { EventSystem.current.SetSelectedGameObject(Find(path)); Frames(1); }
-    /// <summary>The payment side's answers: only the Android stand-in sends them.</summary>
-    static readonly string[] PaymentCallbacks = { "PaySuccess", "PackagePaySuccess", "PayFail", "PayCancel" };
+    /// <summary>The payment side's answers, and the revive that CrossyRoad buys: only the Android stand-in brings them about.</summary>
+    static readonly string[] PaymentCallbacks = { "PaySuccess", "PackagePaySuccess", "PayFail", "PayCancel", "ApplyResurgence" };
     public void Send(string path, string method, string arg = null)
     {
         if (PaymentCallbacks.Contains(method)) throw new ArgumentException(method + " is the payment side's answer: only the Android stand-in sends it");
@@ -121,9 +121,11 @@ public class Host
         for (var t = go.transform; t != null; t = t.parent) parts.Insert(0, t.gameObject.name);
         return string.Join("/", parts);
     }
-    static IEnumerable<GameObject> Active() => Engine.AllObjects().Where(g => g.activeInHierarchy);
+    /// <summary>Active objects that cover something on screen: none under a zero scale.</summary>
+    static IEnumerable<GameObject> Active() => Engine.AllObjects().Where(g => g.activeInHierarchy && !UnderZeroScale(g.transform));
+    static bool UnderZeroScale(Transform t) => t != null && (t.localScale.x == 0 || t.localScale.y == 0 || UnderZeroScale(t.parent));
 
-    /// <summary>Every active text, the sprites of active images, and the selected object.</summary>
+    /// <summary>Every active text, the sprites of active images, and the selected object, leaving out what a zero scale hides.</summary>
     public string Show()
     {
         var sb = new StringBuilder();

@@ -146,8 +146,8 @@ public static partial class Scenes
 
         var packet = Ui("RedPacket", gameUI.transform);
         var red = packet.AddComponent<CrossyRoad.RedPacketUIManager>();
-        red.skinItem = RoleCard("Reward", packet.transform);
         OpenBox(packet, out red.boxTrans, out red.downBoxTrans, out red.decorationTrans, out red.openBoxTm);
+        red.skinItem = RoleCard("Reward", red.openBoxTm[1].transform);
         Fill(red);
         ui.redPacketObj = packet;
 
@@ -198,8 +198,9 @@ public static partial class Scenes
     {
         var page = Ui(name, parent);
         var draw = page.AddComponent<CrossyRoad.LuckyDrawUIManager>();
-        draw.skinItems = Enumerable.Range(0, 3).Select(i => RoleCard("Card" + i, page.transform)).ToArray();
         OpenBox(page, out draw.boxTrans, out draw.downBoxTrans, out draw.decorationTrans, out draw.openBoxTm);
+        // Under the pop-in light, as in Snaker, so a reopened panel hides the last rewards.
+        draw.skinItems = Enumerable.Range(0, 3).Select(i => RoleCard("Card" + i, draw.openBoxTm[1].transform)).ToArray();
         Fill(draw);
         return page;
     }

@@ -134,8 +134,8 @@ public static partial class Scenes
 
         var packet = Ui("RedPacket", gameUI.transform);
         var red = packet.AddComponent<RedPacketUIManager>();
-        red.snakerSkin = SkinCard("Reward", packet.transform);
         OpenBox(packet, out red.boxTrans, out red.downBoxTrans, out red.decorationTrans, out red.openBoxTm);
+        red.snakerSkin = SkinCard("Reward", red.openBoxTm[1].transform);
         Fill(red);
         ui.redPacketObj = packet;
 

@@ -102,6 +102,7 @@ namespace CrossyRoad
 					if (GameData.CheckRoleIsOwner(role.id))
 					{
 						GameData.GameCoin += GameData.qualityValue[role.quality];
+						Singleton<PlayerDataUI>.Instance.UpdateCoin();
 
 						waitTime = 4;
 					}

@@ -118,6 +118,26 @@ public class CrossyRoadTests : HostTests
     }
 
     [Fact]
+    public void PurchasesAndTheLicenceCheckAnswerUnpaid()
+    {
+        Open();
+        var sdk = UnityEngine.Object.FindObjectOfType<AndroidSDKManager>();
+        string result = null;
+        sdk.Buy("TOOL6", () => result = "paid", () => result = "failed", () => result = "cancelled");
+        host.Frames(1);
+        Assert.Equal("failed", result);
+        result = null;
+        sdk.CheckAuth("AUTH", () => result = "paid", () => result = "failed", null);
+        host.Frames(1);
+        Assert.Equal("failed", result);
+
+        AndroidActivity.Answer = (method, id) => "PaySuccess";
+        sdk.Buy("TOOL6", () => result = "paid", () => result = "failed", null);
+        host.Frames(1);
+        Assert.Equal("paid", result);
+    }
+
+    [Fact]
     public void AnUnpaidCoinPackChangesNothingAndEscapeFromTheGameShopGoesBackToTheRun()
     {
         Open();
@@ -222,6 +242,15 @@ public class CrossyRoadTests : HostTests
         host.Frames(2);
         Assert.False(GameCtrl.Instance.gameState.CheckIsInGame());
         Assert.True(Shown("Canvas/GameUI/Resurgence"));
+        // The paid revive's answer comes only from the payment side.
+        Assert.Throws<ArgumentException>(() => host.Run("send Canvas/GameUI/Resurgence ApplyResurgence"));
+        Assert.True(Shown("Canvas/GameUI/Resurgence"));
+        AndroidActivity.Answer = (method, id) => "PaySuccess";
+        host.Click("Canvas/GameUI/Resurgence/Revive");
+        host.Frames(2);
+        Assert.True(GameCtrl.Instance.gameState.CheckIsInGame());
+
+        HitByCar();
         host.Click("Canvas/GameUI/Resurgence/GiveUp");
         Assert.True(Shown("Canvas/GameUI/GameBalance"));
     }
@@ -252,16 +281,26 @@ public class CrossyRoadTests : HostTests
         GameCtrl.Instance.uiManager.OpenRedPacket(false);
         host.Frames(1);
         Assert.Equal(0, Time.timeScale);
-        var card = Engine.Find("Canvas/GameUI/RedPacket/Reward", false).GetComponent<SkinItemUI>();
+        var card = Engine.Find("Canvas/GameUI/RedPacket/Light/Reward", false).GetComponent<SkinItemUI>();
         card.SetRoleInLuckyDraw(CrossyRoad.GameManager.Instance.roleDataList[0]);
         host.Wait(1.5f);
         Assert.Contains("金币：10", card.nameTxt.text);
+
+        // A second packet shows no reward until it opens.
+        host.Wait(10);
+        GameCtrl.Instance.uiManager.OpenRedPacket(false);
+        host.Frames(1);
+        Assert.DoesNotContain("Canvas/GameUI/RedPacket/Light/", Show());
+        host.Button("Submit");
+        host.Wait(1);
+        Assert.Contains("Canvas/GameUI/RedPacket/Light/", Show());
     }
 
     [Fact]
     public void TheResultFillsTheBarLevelsUpWithABoxThatTheMenuOpens()
     {
         PlayerPrefs.SetString("CrossyRoad_RoleOwner", string.Join(",", Enumerable.Range(1, 12).Select(i => "r" + i.ToString("00"))));
+        PlayerPrefs.SetInt("CrossyRoad_BoxCount", 6);
         PlayerPrefs.SetInt("CrossyRoad_Experience", 1400);
         Run();
         for (int i = 0; i < 12; i++) host.Key("UpArrow");
@@ -277,7 +316,7 @@ public class CrossyRoadTests : HostTests
         // In the run the box is kept: the panel closes unopened after its shakes.
         host.Wait(10);
         Assert.False(Shown("Canvas/GameUI/LuckyDraw"));
-        Assert.Equal(1, GameData.BoxCount);
+        Assert.Equal(7, GameData.BoxCount);
         Assert.Equal(1640, GameData.Experience);
         Assert.Contains("selected: Canvas/GameUI/GameBalance/Replay", Show());
 
@@ -286,11 +325,23 @@ public class CrossyRoadTests : HostTests
         Assert.Contains("Canvas/Home/MainMenu/LuckyBoxes/Text: \"幸运宝箱\"", Show());
         host.Click("Canvas/Home/MainMenu/LuckyBoxes");
         host.Wait(0.2f);
-        host.Click("Canvas/Home/LuckyBoxes/scrollRect/Content/BoxGroup(Clone)/Box0");
-        host.Wait(5);
-        Assert.Equal(0, GameData.BoxCount);
-        // Every role is owned already, so a drawn role pays its coins.
+        // Five boxes to a row.
+        Assert.Equal(2, Engine.Find("Canvas/Home/LuckyBoxes/scrollRect/Content", false).GetComponentsInChildren<BoxGroupUI>().Length);
+        for (int i = 0; i < 7 && (GameData.GameCoin == 200 || GameData.GetHeadOwnerCount() == 1); i++)
+        {
+            host.Click("Canvas/Home/LuckyBoxes/scrollRect/Content/BoxGroup(Clone)/Box0");
+            // The last box's rewards stay hidden until this one opens.
+            Assert.DoesNotContain("Canvas/Home/LevelUpDraw/Light/", Show());
+            host.Button("Submit");
+            host.Wait(1);
+            Assert.Contains("Canvas/Home/LevelUpDraw/Light/", Show());
+            host.Wait(4);
+        }
+        Assert.True(GameData.BoxCount < 7);
+        Assert.True(GameData.GetHeadOwnerCount() > 1);
+        // Every role is owned already, so a drawn role pays its coins, and the strip shows them.
         Assert.True(GameData.GameCoin > 200);
+        Assert.Contains("Canvas/PlayerData/coinTxt: \"金币：" + GameData.GameCoin + "\"", Show());
     }
 
     [Fact]

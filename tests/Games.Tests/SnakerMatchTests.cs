@@ -336,6 +336,7 @@ public class SnakerMatchTests : HostTests
         Roam(15.1f);
         Assert.False(ball.gameObject.activeSelf && ball.itemState == Item.ItemState.BALL);
         Assert.False(Shown("Canvas/GameUI/Hud/ArrowTip"));
+        Snaker.GameController.enableOptimization = false;
     }
 
     [Fact]
@@ -458,5 +459,13 @@ public class SnakerMatchTests : HostTests
         Assert.Equal(1, Time.timeScale);
         Assert.True(Shown("Canvas/GameUI/GameOver"));
         Assert.True(GameData.GameCoin > coins || owned != PlayerPrefs.GetString("Snaker_Owner") + PlayerPrefs.GetString("Snaker_HeadOwner"));
+
+        // A second packet shows no reward until it opens.
+        Ctrl.uiManager.OpenRedPacket(false);
+        host.Frames(1);
+        Assert.DoesNotContain("Canvas/GameUI/RedPacket/Light/", Show());
+        host.Button("Submit");
+        host.Wait(1);
+        Assert.Contains("Canvas/GameUI/RedPacket/Light/", Show());
     }
 }

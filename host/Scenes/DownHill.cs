@@ -146,6 +146,7 @@ public static partial class Scenes
         Roles(over.playerTrans);
         over.playerJumping = over.playerTrans.gameObject.AddComponent<PlayerJumping>();
         over.playerJumping.player = over.playerTrans.gameObject;
+        over.playerJumping.initPlayerScale = Vector3.one;
         over.playerJumping.enabled = false;
         over.currentScoreTxt = Text("Score", overPanel.transform);
         over.bestScoreTxt = Text("Best", overPanel.transform);
@@ -166,6 +167,7 @@ public static partial class Scenes
         box.playerTs = Scale(reward, Vector3.zero, Vector3.one, 0.3f, false, box.JumpPlayer);
         box.playerJumping = reward.AddComponent<PlayerJumping>();
         box.playerJumping.player = reward;
+        box.playerJumping.initPlayerScale = Vector3.one;
         box.playerJumping.enabled = false;
         reward.SetActive(false);
         box.starNumTs = Scale(Text("StarNum", boxPanel.transform).gameObject, Vector3.zero, Vector3.one, 0.3f, false);

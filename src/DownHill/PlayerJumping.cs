@@ -51,15 +51,14 @@ namespace DownHill {
 				while (jumpT<1f) {
 					// At 2 per second the hop lasts about 0.5s.
 					jumpT += 2f*Time.deltaTime;
-					// The rise uses 3*jumpT, reaching the peak near jumpT 0.33; the fall uses
-					// 2*jumpT-0.3, so it starts at 0.3 and hits the end at jumpT 0.65, holding
-					// still after that.
-					if (jumpT<0.3f) {
+					// The rise uses 3*jumpT, reaching the peak at jumpT 1/3; the fall uses
+					// 1.5*jumpT-0.5, so it starts at the peak and hits the end at jumpT 1.
+					if (jumpT<1f/3f) {
 						player.transform.localPosition = Vector3.Lerp(startPos, halfPos, 3f*jumpT);
 						player.transform.localScale = Vector3.Lerp(initPlayerScale, jumpScale, 3f*jumpT);
 					} else {
-						player.transform.localPosition = Vector3.Lerp(halfPos, tgtPos, 2f*jumpT-0.3f);
-						player.transform.localScale = Vector3.Lerp(jumpScale, initPlayerScale, 2f*jumpT-0.3f);
+						player.transform.localPosition = Vector3.Lerp(halfPos, tgtPos, 1.5f*jumpT-0.5f);
+						player.transform.localScale = Vector3.Lerp(jumpScale, initPlayerScale, 1.5f*jumpT-0.5f);
 					}
 					yield return 0;
 				}

@@ -158,7 +158,7 @@ namespace DownHill
             System.Random random = new System.Random();
             List<T> newList = new List<T>();
             foreach (T item in ListT)
-                newList.Insert(random.Next(newList.Count), item);
+                newList.Insert(random.Next(newList.Count + 1), item);
             return newList;
         }
 

@@ -306,6 +306,10 @@ public class DownHillTests : HostTests
         Assert.Contains("Canvas/GameUI/GameOver/Best: \"<size=40>3</size>\"", show);
         Assert.Contains("selected: Canvas/GameUI/GameOver/Restart", show);
         Assert.Equal(4, User.maxStep);
+        var character = Engine.Find("Canvas/GameUI/GameOver/Character", true).transform;
+        float peak = 0;
+        for (int i = 0; i < 90; i++) { host.Frames(1); peak = Mathf.Max(peak, character.localPosition.y); }
+        Assert.Equal(100, peak, 1);
 
         host.Button("Submit");
         host.Frames(2);

@@ -255,7 +255,7 @@ public class AI{
         {
             if (count[i] == 4 && type[i] == Const.ALIVE)
                 isAlive = true;
-            if (count[i] == 4 && type[i] != Const.DEAD)
+            if (count[i] == 4 && type[i] == Const.DEAD)
                 hasDead = true;
 
             if (isAlive && hasDead)
@@ -298,7 +298,7 @@ public class AI{
         {
             if (count[i] == 4 && type[i] != Const.DEAD)
                 isAlive = true;
-            if (count[i] == 2 && type[i] != Const.ALIVE)
+            if (count[i] == 2 && type[i] != Const.DEAD)
                 hasDead = true;
 
             if (isAlive && hasDead)
@@ -379,7 +379,7 @@ public class AI{
         //半活四
         for (int i = 0; i < 4; i++)
         {
-            if (count[i] == 3 && type[i] == Const.DEAD)
+            if (count[i] == 4 && type[i] == Const.HALFALIVE)
                 return Const.HALF_ALIVE_FOUR;
         }
         //活三

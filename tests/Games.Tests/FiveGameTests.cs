@@ -148,6 +148,19 @@ public class FiveGameTests : HostTests
     }
 
     [Fact]
+    public void TheComputerBuildsItsOpenThreeRatherThanBlockAThreeClosedOnOneSide()
+    {
+        // d[row][col]: -1 the computer, 1 the player. The computer has an open two on row 9; the
+        // player's two on row 3 is closed on the left by a computer stone.
+        var d = Enumerable.Range(0, 19).Select(_ => new int[19]).ToArray();
+        d[9][8] = d[9][9] = d[3][2] = -1;
+        d[3][3] = d[3][4] = 1;
+        var best = AI.getBestPos(d);
+        Assert.Equal(9, best.X);
+        Assert.Contains(best.Y, new[] { 7, 10 });
+    }
+
+    [Fact]
     public void AStoneOnAnOccupiedPointIsIgnored()
     {
         Start(2);

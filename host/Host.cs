@@ -217,6 +217,7 @@ public class Host
     {
         if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
         if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+        if (bool.TryParse(s, out bool b)) return b;
         return s;
     }
 }

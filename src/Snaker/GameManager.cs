@@ -125,7 +125,9 @@ namespace Snaker {
 
 		void OnApplicationPause(bool pause)
 		{
-			// Called on both pause and resume, stamping today's date each time.
+			// Called on both pause and resume, stamping today's date each time; a resume on a later
+			// day first refills stamina, as a start does.
+			if (!pause) CheckStrength();
 			SaveData();
 		}
 

@@ -32,6 +32,12 @@ public class SnakerHomeTests : HostTests
         Assert.Contains("Canvas/Home/MainMenu/Header/strengthTxt: \"体力剩余:10/10\"", Show());
         Assert.Contains("[sound] Music plays menuMusic (loop)", Engine.Lines);
 
+        // Backgrounded yesterday, resumed today.
+        PlayerPrefs.SetFloat("Snaker_Strength", 3);
+        PlayerPrefs.SetString("Snaker_LastLoginTime", DateTime.Today.AddDays(-1).ToString());
+        host.Send("GameManager", "OnApplicationPause", "false");
+        Assert.Equal(10, GameData.Strength);
+
         PlayerPrefs.SetFloat("Snaker_Strength", 3);
         GameManager.startPage = "Chapter2";
         host.Load("Snaker");

@@ -45,7 +45,7 @@ namespace CrossyRoad
 		private IEnumerator ShakeBox(System.Action onFinish = null)
 		{
 			float t = 0;
-			while (t < 6)
+			while (t < 6 && !hasOpen)
 			{
 				boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
 				// t grows 10 per second, so a shake lasts 0.6 s and swings ±5 degrees.

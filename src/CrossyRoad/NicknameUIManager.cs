@@ -32,9 +32,11 @@ namespace CrossyRoad
 
 		public void RandomName(bool firstTime)
 		{
-			// Later rolls shake the button first and only change the name once the shake ends.
+			// Later rolls shake the button first and only change the name once the shake ends; a roll
+			// during a shake starts it over.
 			if (!firstTime)
 			{
+				StopAllCoroutines();
 				StartCoroutine(Shake(delegate ()
 				{
 					randomName = GameData.RandomNickname();

@@ -52,7 +52,7 @@ namespace CrossyRoad
 		private IEnumerator ShakeBox(System.Action onFinish = null)
 		{
 			float t = 0;
-			while (t < 6)
+			while (t < 6 && !hasOpen)
 			{
 				boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
 				// Uses unscaled time because timeScale is 0 while this panel is open.

@@ -59,7 +59,7 @@ namespace Snaker
             float t = 0;
             // t grows at 10 per second, so one shake lasts 0.6 s. PingPong(t,1)*10-5 swings the
             // tilt between -5 and +5 degrees.
-            while(t < 6)
+            while(t < 6 && !this.hasOpen)
             {
                 this.boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
                 t += Time.deltaTime * 10;

@@ -32,7 +32,8 @@ public class NicknameUIManager : MonoBehaviour {
 			nicknameTxt.text = randomName;
 		} else {
 			// Later rerolls only change the name once the shake finishes, so the text never swaps
-			// mid-animation.
+			// mid-animation; a reroll during a shake starts it over.
+			StopAllCoroutines ();
 			StartCoroutine (Shake (delegate() {
 				randomName = GameData.RandomNickname ();
 				nicknameTxt.text = randomName;

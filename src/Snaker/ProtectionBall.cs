@@ -57,9 +57,8 @@ namespace Snaker
             {
                 for (int i = 0; i < totalPs.Length; i++)
                 {
-                    // Lerp uses raw seconds, so fading ends after 1 s whatever hideTime is; longer
-                    // hideTime just holds at zero.
-                    totalPs[i].startColor = new Color(totalPs[i].startColor.r, totalPs[i].startColor.g, totalPs[i].startColor.b, Mathf.Lerp(startEffectAlpha[i], 0f, time));
+                    // The fade runs over the whole hideTime.
+                    totalPs[i].startColor = new Color(totalPs[i].startColor.r, totalPs[i].startColor.g, totalPs[i].startColor.b, Mathf.Lerp(startEffectAlpha[i], 0f, time / hideTime));
                 }
                 time += Time.deltaTime;
                 yield return 0;

@@ -38,7 +38,7 @@ public class RedPacketUIManager : MonoBehaviour {
 	}
 	IEnumerator ShakeBox(Action onFinish = null){
 		float time = 0f;
-		while (time < 3*2) {
+		while (time < 3*2 && !hasOpen) {
 			boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(time * 1,1)* 10 -5, 0, Mathf.PingPong(time * 1,1)* 10 - 5);
 			time = time + Time.unscaledDeltaTime * 10;
 			yield return 0;

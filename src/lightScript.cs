@@ -22,8 +22,8 @@ public class lightScript : MonoBehaviour
     {
         if (Impact)
         {
-            // At 50 fps (deltaTime 0.02), each frame subtracts 49 * 0.0001 / 0.02 = 0.245.
-            gameObject.GetComponent<Light>().intensity = gameObject.GetComponent<Light>().intensity - (1 / Time.deltaTime) * Sqr * 0.0001f;
+            // Each second subtracts 49 * 0.25 = 12.25, so the light is gone after about 0.57 s.
+            gameObject.GetComponent<Light>().intensity = gameObject.GetComponent<Light>().intensity - Time.deltaTime * Sqr * 0.25f;
             if (gameObject.GetComponent<Light>().intensity <= 0)
             {
                 Destroy(gameObject);

@@ -21,8 +21,8 @@ public class lightScriptLong : MonoBehaviour
     {
         if (Impact)
         {
-            // At 50 fps (deltaTime 0.02), each frame subtracts 25 * 0.00005 / 0.02 = 0.0625.
-            gameObject.GetComponent<Light>().intensity = gameObject.GetComponent<Light>().intensity - (1 / Time.deltaTime) * Sqr * 0.00005f;
+            // Each second subtracts 25 * 0.125 = 3.125, so the light is gone after 1.6 s.
+            gameObject.GetComponent<Light>().intensity = gameObject.GetComponent<Light>().intensity - Time.deltaTime * Sqr * 0.125f;
             if (gameObject.GetComponent<Light>().intensity <= 0)
             {
                 Destroy(gameObject);

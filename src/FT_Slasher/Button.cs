@@ -20,9 +20,9 @@ namespace FT_Slasher{
 			yield return new WaitForSeconds(0.4f);
 			
 			float distance = -10.0f;
-			// The effect sits at -10 along forward through TransformPoint, then shifts 1.2 up and
-			// 1.5 toward -x in world units.
-			Vector3 effectPos = objectToAnimate.TransformPoint(objectToAnimate.forward * distance);
+			// The effect sits at -10 along forward from the object, then shifts 1.2 up and 1.5
+			// toward -x in world units.
+			Vector3 effectPos = objectToAnimate.position + objectToAnimate.forward * distance;
 			effectPos.y += 1.2f;
 			effectPos.x -= 1.5f;
 			

@@ -113,12 +113,16 @@ public class EffectsTests : HostTests
     public void TheLightsFadeToNothingAndRemoveThemselves()
     {
         host.Frames(2);
-        Assert.Contains("Light[intensity 6.41] lightScript", host.Tree("Light"));
+        Assert.Contains("Light[intensity 6.59] lightScript", host.Tree("Light"));
         Assert.InRange(Find("LightLong").GetComponent<Light>().intensity, 0.1f, 5);
+        // About 0.57 s and 1.6 s, whatever the frame rate.
         host.Wait(0.5f);
+        Assert.NotNull(Find("Light"));
+        host.Wait(0.1f);
         Assert.Null(Find("Light"));
+        host.Wait(0.9f);
         Assert.NotNull(Find("LightLong"));
-        host.Wait(1.5f);
+        host.Wait(0.2f);
         Assert.Null(Find("LightLong"));
     }
 

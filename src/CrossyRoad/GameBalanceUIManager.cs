@@ -64,13 +64,13 @@ namespace CrossyRoad
 					Umeng.GA.SetUserLevel(level);
 
 					levelTxt.text = level.ToString();
+					// The reward box comes with the level; the upgrade panel stays up for three
+					// seconds before the draw panel shows it.
+					GameData.BoxCount += 1;
 					Singleton<GameCtrl>.Instance.uiManager.SendMessage("AddUIGroup", "Upgrade");
-					// The upgrade panel stays up for three seconds before the reward box is
-					// granted.
 					yield return new WaitForSeconds(3);
 					Singleton<GameCtrl>.Instance.uiManager.SendMessage("HideUIGroup", "Upgrade");
 
-					GameData.BoxCount += 1;
 					Singleton<GameCtrl>.Instance.uiManager.SendMessage("AddUIGroup", "LuckyDraw");
 
 					// Waits for the lucky draw panel to close itself before the bar carries on.
@@ -134,7 +134,9 @@ namespace CrossyRoad
 		private void OnDisable()
 		{
 			StopCoroutine("ExperienceProgress");
-			// Leaving mid-animation must still commit the full experience gain.
+			// Leaving mid-animation must still commit the full experience gain, with a box for each
+			// level the bar had still to reach.
+			GameData.BoxCount += GameData.GetLevelByExperience(GameData.experience) - level;
 			GameData.Experience = GameData.experience;
 		}
 	}

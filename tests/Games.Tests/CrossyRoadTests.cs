@@ -347,12 +347,17 @@ public class CrossyRoadTests : HostTests
     [Fact]
     public void ReplayReloadsIntoTheRunAndMainMenuToTheMenu()
     {
+        PlayerPrefs.SetInt("CrossyRoad_Experience", 1400);
         Run();
+        for (int i = 0; i < 12; i++) host.Key("UpArrow");
         HitByCar();
         HitByCar();
         host.Click("Canvas/GameUI/Resurgence/GiveUp");
         host.Click("Canvas/GameUI/GameBalance/Replay");
         host.Frames(3);
+        // Leaving before the bar reaches the new level still grants its box.
+        Assert.Equal(1640, GameData.Experience);
+        Assert.Equal(1, GameData.BoxCount);
         Assert.True(Shown("Canvas/GameUI/StartBuy"));
         Assert.False(Shown("Canvas/Home"));
         host.Click("Canvas/GameUI/StartBuy/Start");

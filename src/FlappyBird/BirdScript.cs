@@ -65,8 +65,8 @@ namespace FlappyBird
         // Callback for the collision
         void OnCollisionEnter2D(Collision2D other)
         {
-            // Touching the collider named "top" does not kill the bird.
-            if (other.collider.name == "top")
+            // Touching the collider named "top" does not kill the bird, and a dead bird dies once.
+            if (other.collider.name == "top" || isDead)
             {
                 return;
             }

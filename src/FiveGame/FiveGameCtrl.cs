@@ -259,7 +259,7 @@ namespace FiveGame
             {
                 return;
             }
-            cursor.localPosition += dir * 50f;
+            cursor.localPosition += dir * Const.WIDTH;
             cursor.localPosition = Vector3.Min(cursor.localPosition, 450 * (Vector3.right + Vector3.up));
             cursor.localPosition = Vector3.Max(cursor.localPosition, -450 * (Vector3.right + Vector3.up));
         }
@@ -275,16 +275,16 @@ namespace FiveGame
 
             //⽣成棋⼦占位
             FivePiece piece = piecePool.Pop(true);
-            (piece as FivePiece).Init((int)ingameState == 0 ? 0 : 1, cursor.localPosition, moveIndex);
+            piece.Init((int)ingameState == 0 ? 0 : 1, cursor.localPosition, moveIndex);
 
             //将⽣成的棋⼦位置的索引信息更新到棋盘
             Point p = ConvertGameIndexToAIIndex(new Point(GetXIndexFromPos(cursor.localPosition), GetYIndexFromPos(cursor.localPosition)));
             // Human moves are stored as 1, and AI moves as -1.
-            d[p.X][p.Y] = 1;
+            d[p.X][p.Y] = Const.PLAYER;
 
             Singleton<AudioManager>.Instance.PlayMove();
             //判断胜负，切换回合
-            CheckIsWin(piece as FivePiece);
+            CheckIsWin(piece);
             EnterNextMove();
         }
         void EnterNextMove()
@@ -307,10 +307,10 @@ namespace FiveGame
             ingameState = ingameState == IngameState.BlackTurn ? IngameState.WhiteTurn : IngameState.BlackTurn;
             cursorImage.color = new Color((float)ingameState, (float)ingameState, (float)ingameState, 1);
 
-            FivePiece lastPiece = piecePool.UsingList.Find(obj => obj.pieceIndex == moveIndex) as FivePiece;
+            FivePiece lastPiece = piecePool.UsingList.Find(obj => obj.pieceIndex == moveIndex);
             Point p = ConvertGameIndexToAIIndex(new Point(GetXIndexFromPos(lastPiece.transform.localPosition), GetYIndexFromPos(lastPiece.transform.localPosition)));
             // d is cleared from the piece's position before the piece goes back to the pool.
-            d[p.X][p.Y] = 0;
+            d[p.X][p.Y] = Const.EMPTY;
 
             piecePool.Push(lastPiece);
 
@@ -403,7 +403,7 @@ namespace FiveGame
                 }
                 else if (btnIndex == 2)
                 {
-                    StartGame((int)GameType.PlayerVsPlayer);
+                    StartGame(GameType.PlayerVsPlayer);
                     return;
                 }
                 else
@@ -416,12 +416,12 @@ namespace FiveGame
             {
                 if (btnIndex == 1)
                 {
-                    StartGame((int)GameType.PlayerVsAI_PlayerFirst);
+                    StartGame(GameType.PlayerVsAI_PlayerFirst);
                     return;
                 }
                 else if (btnIndex == 2)
                 {
-                    StartGame((int)GameType.PlayerVsAI_AIFirst);
+                    StartGame(GameType.PlayerVsAI_AIFirst);
                     return;
                 }
                 else
@@ -466,7 +466,7 @@ namespace FiveGame
         /// 开始游戏
         /// </summary>
         /// <param name="_gameType"></param>
-        void StartGame(int _gameType)
+        void StartGame(GameType _gameType)
         {
             // Restores the top-level labels first, so the home screen shows them when the player
             // comes back.
@@ -474,7 +474,7 @@ namespace FiveGame
             homeTxt2.text = "双人对战";
             homeTxt3.text = "退出游戏";
             homeState = 1;
-            gameType = (GameType)_gameType;
+            gameType = _gameType;
             HideHomePanel();
             StartCoroutine(GameInit());
         }
@@ -508,17 +508,17 @@ namespace FiveGame
         /// The board is indexed d[row][col]: row is game y + 9 and col is game x + 9, so [9][9] is
         /// the centre.
         /// </summary>
-        private int[][] d = new int[19][]; //当前的状态棋盘 0为空 1为玩家落子 -1为电脑落子
+        private int[][] d = new int[Const.BOARD_WIDTH][]; //当前的状态棋盘 0为空 1为玩家落子 -1为电脑落子
         void iniParam()
         {
 
             // Each game gets freshly allocated rows, so no stone from the last match stays.
-            for (int i = 0; i < 19; i++)
+            for (int i = 0; i < Const.BOARD_WIDTH; i++)
             {
-                d[i] = new int[19];
-                for (int j = 0; j < 19; j++)
+                d[i] = new int[Const.BOARD_WIDTH];
+                for (int j = 0; j < Const.BOARD_WIDTH; j++)
                 {
-                    d[i][j] = 0;
+                    d[i][j] = Const.EMPTY;
                 }
             }
 
@@ -553,15 +553,15 @@ namespace FiveGame
             Point e = ConvertAIIndexToGameIndex(bestPos);
             // Converts the AI index back to a game index at 50 units per cell. AI (8, 11) becomes
             // game (2, -1), at local position (100, -50).
-            Vector3 tempPos = new Vector3((float)(e.X * 50), (float)(e.Y * 50), 0F);
-            (piece as FivePiece).Init((int)ingameState == 0 ? 0 : 1, tempPos, moveIndex);
+            Vector3 tempPos = new Vector3(e.X * Const.WIDTH, e.Y * Const.WIDTH, 0F);
+            piece.Init((int)ingameState == 0 ? 0 : 1, tempPos, moveIndex);
 
             //记录棋盘状态
-            d[x][y] = -1;
+            d[x][y] = Const.COMPUTER;
 
             Singleton<AudioManager>.Instance.PlayMove();
             //判断胜负，切换回合
-            CheckIsWin(piece as FivePiece);
+            CheckIsWin(piece);
             EnterNextMove();
         }
 
@@ -586,13 +586,13 @@ namespace FiveGame
                     // away, so only touching pieces join the run.
                     neighbor = piecePool.UsingList.FindAll(
                         obj => obj != start && obj.type == start.type && Mathf.Abs(obj.transform.localPosition.y - start.transform.localPosition.y) < 1
-                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(50 * 1.414f + 1)
+                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(Const.WIDTH * 1.414f + 1)
                        );
                     break;
                 case 1:
                     neighbor = piecePool.UsingList.FindAll(
                         obj => obj != start && obj.type == start.type && Mathf.Abs(obj.transform.localPosition.x - start.transform.localPosition.x) < 1
-                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(50 * 1.414f + 1)
+                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(Const.WIDTH * 1.414f + 1)
                        );
                     break;
                 case 2:
@@ -601,14 +601,14 @@ namespace FiveGame
                     neighbor = piecePool.UsingList.FindAll(
                         obj => obj != start && obj.type == start.type
                             && Mathf.Abs(obj.transform.localPosition.y - obj.transform.localPosition.x - start.transform.localPosition.y + start.transform.localPosition.x) < 1
-                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(50 * 1.414f + 1)
+                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(Const.WIDTH * 1.414f + 1)
                        );
                     break;
                 case 3:
                     neighbor = piecePool.UsingList.FindAll(
                         obj => obj != start && obj.type == start.type
                             && Mathf.Abs(obj.transform.localPosition.y + obj.transform.localPosition.x - start.transform.localPosition.y - start.transform.localPosition.x) < 1
-                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(50 * 1.414f + 1)
+                            && Vector3.Distance(obj.transform.localPosition, start.transform.localPosition) < (int)(Const.WIDTH * 1.414f + 1)
                        );
                     break;
                 default:
@@ -719,11 +719,11 @@ namespace FiveGame
         public int GetXIndexFromPos(Vector3 pos)
         {
             // Rounds to the nearest cell, for example x = 130 gives 2.6, which rounds to 3.
-            return Mathf.RoundToInt(pos.x / 50f);
+            return Mathf.RoundToInt(pos.x / Const.WIDTH);
         }
         public int GetYIndexFromPos(Vector3 pos)
         {
-            return Mathf.RoundToInt(pos.y / 50f);
+            return Mathf.RoundToInt(pos.y / Const.WIDTH);
         }
 
         public Point ConvertGameIndexToAIIndex(Point gameIndex)

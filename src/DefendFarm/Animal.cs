@@ -75,7 +75,6 @@ namespace DefendFarm
 
 		public bool CheckEatAnimal()
 		{
-			bool flag = false;
 			Animal[] eatAnimal;
 			switch(animalType)
 			{

@@ -78,7 +78,7 @@ namespace DownHill
             UserInfo userInfo = GameData.UserInfo;
             string reward;
             int role = UnityEngine.Random.Range(1, 6);
-            if (UnityEngine.Random.Range(0, 2) == 0 && !userInfo.GetBoufhtCharacter(role))
+            if (UnityEngine.Random.Range(0, 2) == 0 && !userInfo.GetBoughtCharacter(role))
             {
                 userInfo.SetBoughtCharacter(role);
                 reward = "role" + role;

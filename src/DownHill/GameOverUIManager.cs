@@ -49,15 +49,15 @@ namespace DownHill
 
             evaluationImg.SetNativeSize();
 
-            string currntString = Singleton<GameCtrl>.Instance.stepCount.ToString();
+            string currentString = Singleton<GameCtrl>.Instance.stepCount.ToString();
             string bestString = GameData.UserInfo.maxStep.ToString();
 
             int startSize = 60;
             // Digits shrink by 5 from size 60; the text is appended, so it must start empty on
             // every enable.
-            for(int i=0;i<currntString.Length;++i)
+            for(int i=0;i<currentString.Length;++i)
             {
-                currentScoreTxt.text += string.Format("<size={0}>{1}</size>", startSize - 5 * i, currntString.Substring(i, 1));
+                currentScoreTxt.text += string.Format("<size={0}>{1}</size>", startSize - 5 * i, currentString.Substring(i, 1));
             }
 
             startSize = 40;

@@ -136,7 +136,7 @@ namespace DownHill {
 			StopCoroutine("WaitForDisableEffect");
 			StartCoroutine("WaitForDisableEffect", false);
 
-			if (GameData.UserInfo.GetBoufhtCharacter(currentSelect)) {
+			if (GameData.UserInfo.GetBoughtCharacter(currentSelect)) {
 				selectPlayerButton.SetActive(true);
 				unlockPlayerButton.SetActive(false);
 			} else {

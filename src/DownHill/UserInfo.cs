@@ -22,7 +22,7 @@ namespace DownHill {
 			getCharacter = new string(chas);
 		}
 
-		public bool GetBoufhtCharacter (int index) {
+		public bool GetBoughtCharacter (int index) {
 			int result = 0;
 			char[] chas = getCharacter.ToCharArray();
 			// Indices past the string's end count as not owned; a non-digit character parses to 0

@@ -75,7 +75,7 @@ public class DownHillTests : HostTests
         Assert.Contains("Canvas/Home/SelectPlayer/Unlock: [sprite unlock, material Materials/normal]", Show());
         host.Click("Canvas/Home/SelectPlayer/Unlock");
         Assert.Equal(50, User.getStar);
-        Assert.True(User.GetBoufhtCharacter(1));
+        Assert.True(User.GetBoughtCharacter(1));
         Assert.Contains("selected: Canvas/Home/SelectPlayer/Select", Show());
         host.Button("Submit");
         Assert.Equal(1, User.currentCharacter);
@@ -218,7 +218,7 @@ public class DownHillTests : HostTests
         int stars = User.getStar;
         Hop("L");
         Assert.True(Shown("Canvas/GameUI/Box"));
-        bool role = Enumerable.Range(1, 5).Any(User.GetBoufhtCharacter);
+        bool role = Enumerable.Range(1, 5).Any(User.GetBoughtCharacter);
         Assert.True(role || User.getStar > stars);
         if (!role) Assert.Contains("Canvas/GameUI/Box/StarNum: \"+" + (User.getStar - stars) + "\"", Show());
         Hop("L");

@@ -11,9 +11,8 @@ namespace DownHill
 
 		void Awake ()
 		{
-			// Type 10 is a star. The random delay keeps stars spawned together from moving in
-			// sync.
-			if (itemType == 10) {	
+			// The random delay keeps stars spawned together from moving in sync.
+			if (itemType == (int)Step.StepType.Star) {	
 				pos.delay = Random.Range (0f, 1f);
 			}
 		}
@@ -34,17 +33,17 @@ namespace DownHill
 			switch (itemType) {
 			default:
 				break;
-			case 10:
+			case (int)Step.StepType.Star:
 				GameData.UserInfo.getStar++;
 				Singleton<GameCtrl>.Instance.gameUIManager.UpdateStar (GameData.UserInfo.getStar);
 				break;
-			case 11:
+			case (int)Step.StepType.Antidote:
 				Singleton<Player>.Instance.poisonMove = -1;
 				Singleton<Player>.Instance.meshMat.color = Color.white;
 				Destroy (Singleton<Player>.Instance.poisonEffect);
 				Singleton<EffectManager>.Instance.PlayEffect ("Antidote", transform.position + Vector3.up * 1.5f, true);
 				break;
-			case 12:
+			case (int)Step.StepType.Shield:
 				// The shield lasts eight landings. Player counts shieldMove down once per step.
 				Singleton<Player>.Instance.enableShield = true;
 				Singleton<Player>.Instance.shieldMove = 8;

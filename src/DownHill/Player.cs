@@ -121,7 +121,7 @@ namespace DownHill
 			while (jumpT < 1f) {
 				// A speed of 2 gives a 0.5 s hop. The camera eases down by (0.5,1,0.5) over the
 				// same time.
-				jumpT += 2f * Time.deltaTime;
+				jumpT += cJumpSpeed * Time.deltaTime;
 				camTarget.position = Vector3.Lerp (camStartPos, camNextPos, jumpT);
 				if (jumpT < 0.3f) {
 					transform.position = Vector3.Lerp (startPos, halfPos, 3.3f * jumpT);
@@ -194,7 +194,7 @@ namespace DownHill
 			Vector3 camNextPos = camTarget.position - new Vector3 (0.5f, 1f, 0.5f);
 			transform.localEulerAngles = dir.x < 0f ? GameCtrl.cFaceLeftDir : GameCtrl.cFaceRightDir;
 			while (jumpT < 1f) {
-				jumpT += 3f * Time.deltaTime;
+				jumpT += cSlipSpeed * Time.deltaTime;
 				camTarget.position = Vector3.Lerp (camStartPos, camNextPos, jumpT);
 				transform.position = Vector3.Lerp (startPos, tgtPos, 2f * jumpT - 1f);
 				yield return 0;

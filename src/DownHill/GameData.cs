@@ -6,10 +6,6 @@ namespace DownHill
 	{
 		public static UserInfo UserInfo;
 
-		public GameData ()
-		{
-		}
-
 		/// <summary>
 		/// Loads saved progress, and falls back to a fresh UserInfo when nothing is stored under
 		/// the key.

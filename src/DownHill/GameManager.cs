@@ -11,11 +11,6 @@ namespace DownHill
 
 		public MenuUIManager menuUIManager;
 
-		public GameManager ()
-		{
-			
-		}
-
 		/// <summary>
 		/// Runs in Awake so that GameData.UserInfo exists before any Start method reads it.
 		/// </summary>

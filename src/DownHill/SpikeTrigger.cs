@@ -4,10 +4,6 @@ namespace DownHill
 {
 	public class SpikeTrigger : MonoBehaviour
 	{
-		public SpikeTrigger ()
-		{
-		}
-
 		/// <summary>
 		/// Only the object named Player, and only during play, gets PlayerGetSpike.
 		/// </summary>

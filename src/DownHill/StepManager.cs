@@ -134,9 +134,7 @@ namespace DownHill
                     }
 
                     Step step = stepPool.Pop(true);
-                    var type = 1;
-
-                    type = int.Parse(currentUsingMap[stepTypeIndex]);
+                    var type = int.Parse(currentUsingMap[stepTypeIndex]);
 
                     step.Init(i, j, type);
                     stepTypeIndex++;

@@ -18,17 +18,17 @@ namespace CrossyRoad
         /// <summary>
         /// The list is read immediately, so the caller may clear it after Init returns.
         /// </summary>
-        public void Init(int _group, List<RoleData> snakerDataList, System.Action<SkinItemUI> onSelect, System.Action<SkinItemUI> onClick)
+        public void Init(int _group, List<RoleData> roleDataList, System.Action<SkinItemUI> onSelect, System.Action<SkinItemUI> onClick)
         {
             group = _group;
             for (int i = 0; i < ssUI.Length; i++)
             {
                 // Extra slots are deactivated, not destroyed, so the same row prefab fits any
                 // count up to ssUI.Length.
-                ssUI[i].gameObject.SetActive(i < snakerDataList.Count);
-                if (i < snakerDataList.Count)
+                ssUI[i].gameObject.SetActive(i < roleDataList.Count);
+                if (i < roleDataList.Count)
                 {
-                    ssUI[i].InitRoleInSkin(this, snakerDataList[i], onSelect, onClick);
+                    ssUI[i].InitRoleInSkin(this, roleDataList[i], onSelect, onClick);
                 }
             }
         }

@@ -55,11 +55,11 @@ namespace CrossyRoad
 
             levelTxt.text = level.ToString();
             skinNumTxt.text = string.Format("<color=#3DBFC2FF>{0}</color><color=#FF5C38FF>/{1}</color>", GameData.GetRoleOwnerCount(), Singleton<GameManager>.Instance.roleDataList.Count);
-            CreateSnakers();
+            CreateRoles();
         }
 
         // 初始化显示界面条目
-        void CreateSnakers()
+        void CreateRoles()
         {
             // These locals hide the rowCount field, so this.rowCount is the row width and rowCount
             // is the number of rows built so far.
@@ -86,7 +86,7 @@ namespace CrossyRoad
                     groupItem.transform.localScale = Vector3.one;
 
                     SkinGroupUI ssUI = groupItem.GetComponent<SkinGroupUI>();
-                    ssUI.Init(rowCount, tempSkin, OnSelectedSnaker, OnClickSnaker);	// 创建行组件
+                    ssUI.Init(rowCount, tempSkin, OnSelectedRole, OnClickRole);	// 创建行组件
                 }
                 // 结束当前行 or 结束当前列
                 else if (colCount == this.rowCount)
@@ -99,7 +99,7 @@ namespace CrossyRoad
                     groupItem.transform.localScale = Vector3.one;
 
                     SkinGroupUI ssUI = groupItem.GetComponent<SkinGroupUI>();
-                    ssUI.Init(rowCount, tempSkin, OnSelectedSnaker, OnClickSnaker);
+                    ssUI.Init(rowCount, tempSkin, OnSelectedRole, OnClickRole);
                     colCount = 0;
 
                     // The list is cleared only after Init has copied it into the cells, so the
@@ -114,10 +114,10 @@ namespace CrossyRoad
         }
 
         // 选中UI条目操作
-        public void OnSelectedSnaker(SkinItemUI ss)
+        public void OnSelectedRole(SkinItemUI ss)
         {
             // 展示条目场景
-            ShowSnaker(ss);
+            ShowRole(ss);
 
             // 如果没有选过任何皮肤，默认拥有选中的皮肤
             if (currentSelected == null)
@@ -127,7 +127,7 @@ namespace CrossyRoad
         }
 
         // 添加玩家模型进入场景
-        void ShowSnaker(SkinItemUI ss)
+        void ShowRole(SkinItemUI ss)
         {
             for (int i = 0; i < playerModels.Length; i++)
             {
@@ -138,7 +138,7 @@ namespace CrossyRoad
         }
 
         // 鼠标或键盘上的按键按下事件，点击
-        public void OnClickSnaker(SkinItemUI selected)
+        public void OnClickRole(SkinItemUI selected)
         {
             // 如果点击当前已拥有的角色
             if (GameData.CurrentRole == selected.roleData.id)	// 防止因为每次购买或者进入游戏都赋值不对的currentSelected
@@ -167,7 +167,7 @@ namespace CrossyRoad
                             GameData.AddRole(selected.roleData.id);
                             // After the purchase the role is owned, so calling this again runs the
                             // equip branch.
-                            OnClickSnaker(selected);					// 递归
+                            OnClickRole(selected);					// 递归
                             skinNumTxt.text = string.Format("<color=#3DBFC2FF>{0}</color><color=#FF5C38FF>/{1}</color>",
                                 GameData.GetRoleOwnerCount(), Singleton<GameManager>.Instance.roleDataList.Count);
                         }

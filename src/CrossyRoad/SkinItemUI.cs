@@ -64,27 +64,27 @@ namespace CrossyRoad
         }
 
         // 角色购买界面设置条目信息
-        public void SetRoleInSkin(RoleData se)
+        public void SetRoleInSkin(RoleData role)
         {
             // 修改游戏物体名为角色id
-            name = se.id;
+            name = role.id;
 
             # region 交互
 
-            headPicImg.sprite = se.headSprite;
+            headPicImg.sprite = role.headSprite;
             // The native size is applied before the scale, so the fixed scale works on the
             // sprite's real pixel size.
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
 
             // 如果已经解锁
-            if (GameData.CheckRoleIsOwner(se.id))
+            if (GameData.CheckRoleIsOwner(role.id))
             {
                 lockObj.SetActive(false);
 
-                if (se.id.Equals(GameData.CurrentRole))
+                if (role.id.Equals(GameData.CurrentRole))
                 {
-                    nameTxt.text = string.Format("<color=#FFCC1BFF>{0}(使用中)</color>", se.name);
+                    nameTxt.text = string.Format("<color=#FFCC1BFF>{0}(使用中)</color>", role.name);
                     bgImg.sprite = selectBgSp;
                     bgImg.SetNativeSize();
                     // Selection is delayed slightly, so it happens after the grid is built and the
@@ -93,7 +93,7 @@ namespace CrossyRoad
                 }
                 else
                 {
-                    nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", se.name);
+                    nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", role.name);
                     bgImg.sprite = normalBgSp;
                     bgImg.SetNativeSize();
                 }
@@ -101,10 +101,10 @@ namespace CrossyRoad
                 MaterialManager.SetNormalMat(bgImg);
                 MaterialManager.SetNormalMat(headPicImg);
             }
-            else if (se.quality == -1)
+            else if (role.quality == -1)
             {
                 lockObj.SetActive(false);
-                nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", se.name);
+                nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", role.name);
                 MaterialManager.SetGrayMat(bgImg);
 
                 button.interactable = false;
@@ -112,9 +112,9 @@ namespace CrossyRoad
             else
             {
                 lockObj.SetActive(true);
-                nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", se.name);
+                nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", role.name);
                 // Quality indexes qualityPrice, so every buyable quality needs an entry there.
-                priceTxt.text = string.Format("<color=#FFCC1BFF>{0}金币</color>", GameData.qualityPrice[se.quality].ToString());
+                priceTxt.text = string.Format("<color=#FFCC1BFF>{0}金币</color>", GameData.qualityPrice[role.quality].ToString());
                 // The Color channels are divided by 255 to turn byte values into the 0..1 range.
                 // Example: 162/255 is about 0.635.
                 priceOutline.effectColor = new Color(162, 61, 0, 255) / 255;
@@ -124,7 +124,7 @@ namespace CrossyRoad
             }
 
             // 设置新角色解锁标记
-            newObj.SetActive(GameData.CheckIsNewGain(se.id));
+            newObj.SetActive(GameData.CheckIsNewGain(role.id));
 
             #endregion 交互
         }
@@ -180,22 +180,22 @@ namespace CrossyRoad
         }
 
         // 设置抽奖界面角色条目的信息
-        public void SetRoleInLuckyDraw(RoleData se)
+        public void SetRoleInLuckyDraw(RoleData role)
         {
-            name = se.id;
-            nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", se.name);
-            headPicImg.sprite = se.headSprite;
+            name = role.id;
+            nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", role.name);
+            headPicImg.sprite = role.headSprite;
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
 
             // 如果拥有
-            if (GameData.CheckRoleIsOwner(se.id))
+            if (GameData.CheckRoleIsOwner(role.id))
             {
                 // An already-owned role drawn again is revealed first, then turned into coins by
                 // WaitForShowCoin.
                 lockObj.SetActive(true);
 
-                StartCoroutine(WaitForShowCoin(se));
+                StartCoroutine(WaitForShowCoin(role));
             }
             // 否则不拥有，显示角色模型没有遮盖
             else
@@ -205,7 +205,7 @@ namespace CrossyRoad
         }
 
         // 等一秒角色条目转下，等待 0.3s 加载角色转化成金币图片，并发射星星特效
-        IEnumerator WaitForShowCoin(RoleData se)
+        IEnumerator WaitForShowCoin(RoleData role)
         {
             // Timing: one second of reveal, then 0.3 s for the flip tween before the coin sprite
             // replaces the head. Real time, so it also runs in the red packet, which stops time.
@@ -220,17 +220,17 @@ namespace CrossyRoad
 
             Singleton<EffectManager>.Instance.PlayEffect("StarEffect", transform, Vector3.zero, true); // 播放特效
 
-            SetCoinInLuckyDraw(se);
+            SetCoinInLuckyDraw(role);
         }
 
         // 设置金币
-        void SetCoinInLuckyDraw(RoleData se)
+        void SetCoinInLuckyDraw(RoleData role)
         {
-            nameTxt.text = string.Format("<color=#17BEF7FF>金币：{0}</color>", GameData.qualityValue[se.quality]);
+            nameTxt.text = string.Format("<color=#17BEF7FF>金币：{0}</color>", GameData.qualityValue[role.quality]);
             lockObj.SetActive(false);
             // The coin sprites are indexed by quality - 1, so this path expects quality to be 1 or
             // higher.
-            headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[se.quality - 1];
+            headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[role.quality - 1];
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
         }

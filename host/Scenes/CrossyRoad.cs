@@ -25,7 +25,7 @@ public static partial class Scenes
         manager.messageBoxPrefab = MessageBoxPrefab();
         manager.rankSprites = Enumerable.Range(1, 4).Select(i => Sprite("rank" + i)).ToArray();
         manager.rankBgColor = new[] { Color.white, Color.green, Color.blue, Color.yellow };
-        manager.qulityCoins = Enumerable.Range(0, 4).Select(i => Sprite("coin" + i)).ToArray();
+        manager.qualityCoins = Enumerable.Range(0, 4).Select(i => Sprite("coin" + i)).ToArray();
         var names = new[] { "小鸡", "小鸭", "小狗", "小猫", "兔子", "熊猫", "狐狸", "老虎", "狮子", "独角兽", "飞龙", "凤凰", "机器人" };
         manager.roleDataList = names.Select((n, i) => new RoleData { id = "r" + (i + 1).ToString("00"), name = n, headSprite = Sprite("role" + (i + 1)), quality = i == 12 ? -1 : i / 3 + 1, modelIndex = i }).ToList();
         manager.headPicDataList = Enumerable.Range(1, 8).Select(i => new HeadPictureData { id = "h" + i.ToString("000"), name = "头像" + i, headSprite = Sprite("head" + i), outCircleColor = Color.white, insideCircleColor = Color.gray }).ToList();

@@ -16,7 +16,7 @@ namespace CrossyRoad
 		public List<HeadPictureData> headPicDataList = new List<HeadPictureData>();
 		public Sprite[] rankSprites;
 		public Color[] rankBgColor;
-		public Sprite[] qulityCoins;
+		public Sprite[] qualityCoins;
 		public GameObject messageBoxPrefab;
 
 		void Awake()

@@ -230,7 +230,7 @@ namespace CrossyRoad
             lockObj.SetActive(false);
             // The coin sprites are indexed by quality - 1, so this path expects quality to be 1 or
             // higher.
-            headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[role.quality - 1];
+            headPicImg.sprite = Singleton<GameManager>.Instance.qualityCoins[role.quality - 1];
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
         }
@@ -243,15 +243,15 @@ namespace CrossyRoad
             // 10 and 20 map to coin sprites 1 and 2. Any other amount uses sprite 3.
             if (addCoin == 10)
             {
-                headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[1];
+                headPicImg.sprite = Singleton<GameManager>.Instance.qualityCoins[1];
             }
             else if (addCoin == 20)
             {
-                headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[2];
+                headPicImg.sprite = Singleton<GameManager>.Instance.qualityCoins[2];
             }
             else
             {
-                headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[3];
+                headPicImg.sprite = Singleton<GameManager>.Instance.qualityCoins[3];
             }
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;

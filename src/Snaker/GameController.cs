@@ -76,11 +76,11 @@ namespace Snaker
             {
                 // Time mode lasts 180 s and survival lasts 300 s. The other modes have no
                 // countdown.
-                gameTime = 180;
+                gameTime = GameData.timeLimit;
             }
             else if (gameMode == GameMode.SURVIVAL)
             {
-                gameTime = 300;
+                gameTime = GameData.survivalTimeLimit;
                 survivalController.gameObject.SetActive(true);
             }
             player.SetActive(true);
@@ -199,39 +199,39 @@ namespace Snaker
             {
                 // Every non-endless match gives 250, doubled when double experience is active. For
                 // example, a first place in FFA gives 250 + 150 + 500 = 900, or 1800 when doubled.
-                GameData.experience += 250 * (GameData.CanDoubleExperience ? 2 : 1);
+                GameData.experience += GameData.gameOverPrice * (GameData.CanDoubleExperience ? 2 : 1);
                 // Rank is the player's 1-based position on the score board, found by name. It is 0
                 // if the player is not listed, which earns no rank bonus.
                 int rank = snakerScoreList.IndexOf(snakerScoreList.Find((SingleSnaker obj) => { return obj.snakerName == PlayerSnaker.Instance.snakerName; })) + 1;
                 if (rank == 1)
                 {
-                    GameData.experience += 150 * (GameData.CanDoubleExperience ? 2 : 1);
+                    GameData.experience += GameData.firstRankPrice * (GameData.CanDoubleExperience ? 2 : 1);
                     if (gameMode == GameMode.TIME && gameTime <= 0)
                     {
-                        GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+                        GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
                     }
                     else if (gameMode == GameMode.FFA)
                     {
-						GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+						GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
                     }
                     else if (gameMode == GameMode.SURVIVAL && gameTime <= 0)
                     {
-                        GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+                        GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
                     }
 
 				} else if (rank == 2) {
-					GameData.experience += 100 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.secondRankPrice * (GameData.CanDoubleExperience ? 2 : 1);
 				} else if (rank == 3) {
-					GameData.experience += 50 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.thirdRankPrice * (GameData.CanDoubleExperience ? 2 : 1);
 				}
 
-				if (gameMode == GameMode.SCORE && PlayerSnaker.Instance.score >= 800)
+				if (gameMode == GameMode.SCORE && PlayerSnaker.Instance.score >= GameData.scoreLimit)
                 {
-					GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
 				}
-				if (gameMode == GameMode.COMPETITION && PlayerSnaker.Instance.ballCount >= 5)
+				if (gameMode == GameMode.COMPETITION && PlayerSnaker.Instance.ballCount >= GameData.ballCountLimit)
                 {
-					GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
 				}
 			}
             // A death by hit in a non-endless mode offers a revive after 1 s. Endless goes to game
@@ -262,7 +262,7 @@ namespace Snaker
         {
             // A final score of 1000 or more opens the red packet screen instead of the plain
             // game-over screen.
-            if (PlayerSnaker.Instance.score >= 1000)
+            if (PlayerSnaker.Instance.score >= GameData.redPacketRewardScore)
             {
                 uiManager.OpenRedPacket(true);
             }

@@ -72,7 +72,7 @@ public class PropUIManager : MonoBehaviour {
 		}
 		MessageBox.OpenMessageBox (transform.parent.parent, 
 		                           string.Format("确定花费{0}金币购买一次{1}吗？", 
-		              string.Format("<color=#FF5C38FF>{0}</color>", 50),
+		              string.Format("<color=#FF5C38FF>{0}</color>", GameData.propPrice),
 		              string.Format("<color=#9AC730FF>{0}</color>", 
 		              "长度双倍")), 
 		                           2, 
@@ -80,7 +80,7 @@ public class PropUIManager : MonoBehaviour {
 			Debug.Log ("gamecoin " + GameData.GameCoin);
 			// With fewer than 50 coins nothing is deducted; the player is offered the coin shop
 			// instead.
-			if (GameData.GameCoin < 50) {
+			if (GameData.GameCoin < GameData.propPrice) {
 				MessageBox.OpenMessageBox (transform.parent.parent, 
 				                           "金币不足，是否前往金币商店？", 
 				                           2, 
@@ -91,7 +91,7 @@ public class PropUIManager : MonoBehaviour {
 			} else {
 				// Coins are deducted first and the coin label refreshed before the boost is
 				// granted and the icons updated.
-				GameData.GameCoin = GameData.GameCoin -50;
+				GameData.GameCoin = GameData.GameCoin - GameData.propPrice;
 				Singleton<PlayerDataUI>.Instance.UpdateCoin();
 				GameData.DoubleLength = 1;
 				Singleton<PropStateUI>.Instance.UpdatePropState();
@@ -115,12 +115,12 @@ public class PropUIManager : MonoBehaviour {
 		}
 		MessageBox.OpenMessageBox (transform.parent.parent, 
 		                           string.Format("确定花费{0}金币购买一次{1}吗？", 
-		              string.Format("<color=#FF5C38FF>{0}</color>", 50),
+		              string.Format("<color=#FF5C38FF>{0}</color>", GameData.propPrice),
 		              string.Format("<color=#9AC730FF>{0}</color>", 
 		              "经验双倍")), 
 		                           2, 
 		delegate() {
-			if (GameData.GameCoin < 50) {
+			if (GameData.GameCoin < GameData.propPrice) {
 				MessageBox.OpenMessageBox (transform.parent.parent, 
 				                           "金币不足，是否前往金币商店？", 
 				                           2, 
@@ -129,7 +129,7 @@ public class PropUIManager : MonoBehaviour {
 				}, 
 				                           null); 
 			} else {
-				GameData.GameCoin = GameData.GameCoin - 50;
+				GameData.GameCoin = GameData.GameCoin - GameData.propPrice;
 				Singleton<PlayerDataUI>.Instance.UpdateCoin();
 				GameData.DoubleExperience = 1;
 				Singleton<PropStateUI>.Instance.UpdatePropState();
@@ -152,12 +152,12 @@ public class PropUIManager : MonoBehaviour {
 		}
 		MessageBox.OpenMessageBox (transform.parent.parent, 
 		                           string.Format("确定花费{0}金币购买一次{1}吗？", 
-		              string.Format("<color=#FF5C38FF>{0}</color>", 50),
+		              string.Format("<color=#FF5C38FF>{0}</color>", GameData.propPrice),
 		              string.Format("<color=#9AC730FF>{0}</color>", 
 		              "无敌护盾")), 
 		                           2, 
 		delegate() {
-			if (GameData.GameCoin < 50) {
+			if (GameData.GameCoin < GameData.propPrice) {
 				MessageBox.OpenMessageBox (transform.parent.parent, 
 				                           "金币不足，是否前往金币商店？", 
 				                           2, 
@@ -166,7 +166,7 @@ public class PropUIManager : MonoBehaviour {
 				}, 
 				                           null); 
 			} else {
-				GameData.GameCoin = GameData.GameCoin - 50;
+				GameData.GameCoin = GameData.GameCoin - GameData.propPrice;
 				Singleton<PlayerDataUI>.Instance.UpdateCoin();
 				GameData.UnBeatableChance = 1;
 				Singleton<PropStateUI>.Instance.UpdatePropState();

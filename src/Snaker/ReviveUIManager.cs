@@ -53,21 +53,21 @@ public class ReviveUIManager : MonoBehaviour {
 		case 1:
 			MessageBox.OpenMessageBox(transform.parent, 
 			                          string.Format("确定花费{0}金币购买一次{1}吗？", 
-			              string.Format("<color=#FF5C38FF>{0}</color>", 20),
+			              string.Format("<color=#FF5C38FF>{0}</color>", GameData.reviveCoinPrice),
 			              string.Format("<color=#9AC730FF>{0}</color>", 
 			              "复活机会")), 
 			                          2, 
 			delegate() {
 				Debug.Log ("gamecoin " + GameData.GameCoin);
 				// With fewer than 20 coins nothing is deducted and the revive panel stays open.
-				if (GameData.GameCoin < 20) {
+				if (GameData.GameCoin < GameData.reviveCoinPrice) {
 					MessageBox.OpenMessageBox (transform.parent, 
 					                           "金币不足", 
 					                           1, 
 					                           null, 
 					                           null); 
 				} else {
-					GameData.GameCoin = GameData.GameCoin -20;
+					GameData.GameCoin = GameData.GameCoin - GameData.reviveCoinPrice;
 					Singleton<PlayerDataUI>.Instance.UpdateCoin();
 					FinishRevive();
 					GameData.ReviveState = 2;

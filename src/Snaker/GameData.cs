@@ -426,9 +426,8 @@ namespace Snaker
 		}
 
 		/// <summary>
-		/// fullStrength and maxSpeed act here as the numbers 10 and 30, so changing either one
-		/// shifts this curve. After the 50-point offset: score 150 gives 30, 450 gives 60, 1050
-		/// gives 90, and the result is capped at maxBoxCount. Scores below 50 give negative values.
+		/// After the 50-point offset: score 150 gives 30, 450 gives 60, 1050 gives 90, and the
+		/// result is capped at maxBoxCount. Scores below 50 give negative values.
 		/// </summary>
 		public static int HighBoard(int score)
 		{
@@ -439,15 +438,15 @@ namespace Snaker
 			}
 			if (score < 400)
 			{
-				return Mathf.FloorToInt((score - 100) / fullStrength) + maxSpeed;
+				return Mathf.FloorToInt((score - 100) / 10f) + 30;
 			}
-			if (score < redPacketRewardScore)
+			if (score < 1000)
 			{
 				return Mathf.FloorToInt((score - 400) / 20f) + 60;
 			}
 			else
 			{
-				return Mathf.Clamp(Mathf.FloorToInt((score - redPacketRewardScore) / 50f) + 90, 0, maxBoxCount);
+				return Mathf.Clamp(Mathf.FloorToInt((score - 1000) / 50f) + 90, 0, maxBoxCount);
 			}
 		}
 

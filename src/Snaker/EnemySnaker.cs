@@ -74,10 +74,10 @@ namespace Snaker
 
             // Score and length are linked as length = (score - 10) / 10, so a length of 4 gives a
             // score of 50.
-            score = (initBodyLength) * 10 + 10;
+            score = initBodyLength * 10 + 10;
             Singleton<GameController>.Instance.UpdateHighBoard(this);
 
-            InitSnaker((int)initBodyLength + 1);
+            InitSnaker(initBodyLength + 1);
         }
 
         public override void Update()

@@ -24,7 +24,7 @@ namespace Snaker
                 gb.transform.parent = transform;
                 gb.name = "Enemy" + i;
                 EnemySnaker snaker = gb.GetComponentInChildren<EnemySnaker>();
-                snaker.transform.position = (Vector3)GetRandomPosition(snaker);
+                snaker.transform.position = GetRandomPosition(snaker);
                 enemySnakerList.Add(snaker);
                 gb.gameObject.SetActive(true);
                 snaker.Init();
@@ -44,7 +44,7 @@ namespace Snaker
 
             if (curEnemySnaker != null)
             {
-                curEnemySnaker.transform.position = (Vector3)GetRandomPosition(curEnemySnaker);
+                curEnemySnaker.transform.position = GetRandomPosition(curEnemySnaker);
                 curEnemySnaker.transform.parent.gameObject.SetActive(true);
                 curEnemySnaker.Init();
             }

@@ -17,10 +17,6 @@ namespace Snaker
 
         public string targetTag;
 
-        public FindFood()
-        {
-        }
-
         public override void OnAwake()
         {
             base.OnAwake();

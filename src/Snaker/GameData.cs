@@ -175,8 +175,7 @@ namespace Snaker
 
 		public static SnakerData GetSnaker(string snakerId)
 		{
-			SnakerData currentData = GameManager.Instance.snakerDataList.Find(obj => obj.id == snakerId);
-			return currentData;
+			return GameManager.Instance.snakerDataList.Find(obj => obj.id == snakerId);
 		}
 
 		/// <summary>
@@ -256,8 +255,7 @@ namespace Snaker
 
 		public static HeadPictureData GetHead(string headId)
 		{
-			HeadPictureData currentData = GameManager.Instance.headPicDataList.Find(obj => obj.id == headId);
-			return currentData;
+			return GameManager.Instance.headPicDataList.Find(obj => obj.id == headId);
 		}
 
 		public static int GetHeadOwnerCount()
@@ -335,8 +333,7 @@ namespace Snaker
 
 		public static SnakerData RandomSnaker()
 		{
-			SnakerData currentData = GameManager.Instance.snakerDataList[UnityEngine.Random.Range(0,GameManager.Instance.snakerDataList.Count)];
-			return currentData;
+			return GameManager.Instance.snakerDataList[UnityEngine.Random.Range(0,GameManager.Instance.snakerDataList.Count)];
 		}
 
 		/// <summary>

@@ -106,7 +106,7 @@ public class ReviveUIManager : MonoBehaviour {
 	/// Closing without a completed revive ends the game with the game-over screen.
 	/// </summary>
 	public void Close(){
-		Singleton<GameController>.Instance.uiManager.eventSystem.SetSelectedGameObject((GameObject)null);
+		Singleton<GameController>.Instance.uiManager.eventSystem.SetSelectedGameObject(null);
 		Singleton<GameController>.Instance.uiManager.SendMessage ("HideUIGroup", "Revive");
 		if (canRevive) {
 			Singleton<GameController>.Instance.PlayerRevive ();

@@ -142,7 +142,7 @@ namespace Snaker
 			set { PlayerPrefs.SetFloat(string.Format("{0}_Strength", gameKey), value); }
 		}
 
-		public static string EndlessTimeLimt
+		public static string EndlessTimeLimit
 		{
 			// Read back with DateTime.Parse in GetStrength, so the format written here has to
 			// parse under the current culture.
@@ -448,13 +448,13 @@ namespace Snaker
 		}
 
 		/// <summary>
-		/// Stamina is unlimited while EndlessTimeLimt lies in the future. An expired span prints
+		/// Stamina is unlimited while EndlessTimeLimit lies in the future. An expired span prints
 		/// with a leading '-'. In that case the limit key is deleted and the stored Strength is
 		/// used.
 		/// </summary>
 		public static float GetStrength()
 		{
-			TimeSpan endlessTimeSpan = DateTime.Parse(EndlessTimeLimt).Subtract(DateTime.Now);
+			TimeSpan endlessTimeSpan = DateTime.Parse(EndlessTimeLimit).Subtract(DateTime.Now);
 			Debug.Log("endlessTimeSpan " + endlessTimeSpan.ToString());
 			if (!endlessTimeSpan.ToString().Contains("-"))
 			{

@@ -58,7 +58,7 @@ public class PlayerDataUI : Singleton<PlayerDataUI> {
 			float strength = GameData.GetStrength();
 			if(strength == float.PositiveInfinity)
 			{
-				TimeSpan timeOffset = DateTime.Parse (GameData.EndlessTimeLimt).Subtract (DateTime.Now);
+				TimeSpan timeOffset = DateTime.Parse (GameData.EndlessTimeLimit).Subtract (DateTime.Now);
 				// Days truncates, so +1 counts a partial day; 2 days 3 hours left shows as 3 days.
 				strengthTxt.text = string.Format ("无限体力{0}天", (timeOffset.Days + 1).ToString ());
 			}

@@ -65,7 +65,7 @@ namespace Snaker
                     GameData.GameCoin += 500;
                     GameData.rewardSnakerList = new List<SnakerData>();
                     GameData.rewardSnakerList.Add(GameData.RandomSnaker(4));
-                    GameData.EndlessTimeLimt = System.DateTime.Parse(GameData.EndlessTimeLimt).AddDays(1).ToString();
+                    GameData.EndlessTimeLimit = System.DateTime.Parse(GameData.EndlessTimeLimit).AddDays(1).ToString();
                     MessageBox.OpenMessageBox(transform.parent.parent, "您已获得500金币和1个橙色皮肤+无限体力(1天)", 1,()=>{
 						Singleton<GameManager>.Instance.menuUIManager.SendMessage("AddUIGroup", "ShopPackage");
 						coinDataUI.UpdateCoin();
@@ -79,7 +79,7 @@ namespace Snaker
                     {
                         GameData.rewardSnakerList.Add(GameData.RandomSnaker(4));
                     }
-                    GameData.EndlessTimeLimt = System.DateTime.Parse(GameData.EndlessTimeLimt).AddDays(2).ToString();
+                    GameData.EndlessTimeLimit = System.DateTime.Parse(GameData.EndlessTimeLimit).AddDays(2).ToString();
                     MessageBox.OpenMessageBox(transform.parent.parent, "您已获得1500金币和3个橙色皮肤+无限体力(2天)", 1,()=>{
 						Singleton<GameManager>.Instance.menuUIManager.SendMessage("AddUIGroup", "ShopPackage");
 						coinDataUI.UpdateCoin();

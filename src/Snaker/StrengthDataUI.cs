@@ -28,7 +28,7 @@ namespace Snaker
             if (strength == Mathf.Infinity)
             {
                 normalStrengthTxt.text = string.Empty;
-                TimeSpan endlessTimeSpan = DateTime.Parse(GameData.EndlessTimeLimt).Subtract(DateTime.Now);
+                TimeSpan endlessTimeSpan = DateTime.Parse(GameData.EndlessTimeLimit).Subtract(DateTime.Now);
                 // Days + 1 rounds up, so 1 day 3 h left shows 2 days, and anything under 24 h
                 // shows 1.
                 endlessStrengthTxt.text = string.Format("无限体力{0}天", (endlessTimeSpan.Days + 1).ToString());
@@ -58,7 +58,7 @@ namespace Snaker
             while (true)
             {
                 yield return new WaitForSecondsRealtime(1f);
-                TimeSpan endlessTimeSpan = DateTime.Parse(GameData.EndlessTimeLimt).Subtract(DateTime.Now);
+                TimeSpan endlessTimeSpan = DateTime.Parse(GameData.EndlessTimeLimit).Subtract(DateTime.Now);
                 endlessStrengthTxt.text = string.Format("无限体力{0}天", (endlessTimeSpan.Days + 1).ToString());
                 string dateDiff = Regex.Replace(endlessTimeSpan.ToString(), @"\.\d+$", string.Empty);
                 endlessTimeTxt.text = string.Format("剩余{0}", TimeSpan.Parse(dateDiff).ToString().Replace(".", "天"));

@@ -25,7 +25,7 @@ public static partial class Scenes
         manager.messageBoxPrefab = MessageBoxPrefab();
         manager.rankSprites = Enumerable.Range(1, 4).Select(i => Sprite("rank" + i)).ToArray();
         manager.rankBgColor = new[] { Color.white, Color.green, Color.blue, Color.yellow };
-        manager.qulityCoins = Enumerable.Range(0, 5).Select(i => Sprite("coin" + i)).ToArray();
+        manager.qualityCoins = Enumerable.Range(0, 5).Select(i => Sprite("coin" + i)).ToArray();
         manager.borderSprites = Enumerable.Range(0, 5).Select(i => Sprite("border" + i)).ToArray();
         manager.packageBagSprites = Enumerable.Range(0, 5).Select(i => Sprite("bag" + i)).ToArray();
         manager.packageBorderSprites = Enumerable.Range(0, 5).Select(i => Sprite("packageBorder" + i)).ToArray();

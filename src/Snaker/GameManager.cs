@@ -22,7 +22,7 @@ namespace Snaker {
 		public Sprite[] borderSprites;
 		public Sprite[] rankSprites;
 		public Color[] rankBgColor;
-		public Sprite[] qulityCoins;
+		public Sprite[] qualityCoins;
 		public Sprite[] packageBagSprites;
 		public Sprite[] packageBorderSprites;
 		public Color[] packageLineColor;

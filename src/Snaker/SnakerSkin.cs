@@ -243,7 +243,7 @@ namespace Snaker
             lockObj.SetActive(false);
         }
         /// <summary>
-        /// Coin value is read from qualityValue[quality], but the sprite from qulityCoins[quality -
+        /// Coin value is read from qualityValue[quality], but the sprite from qualityCoins[quality -
         /// 1]. Quality must therefore be at least 1.
         /// </summary>
         public void SetCoinInLuckyDraw(SnakerData se)
@@ -268,7 +268,7 @@ namespace Snaker
             headObj.SetActive(false);
             snakerObj.SetActive(false);
             coinObj.SetActive(true);
-            coinImg.sprite = Singleton<GameManager>.Instance.qulityCoins[se.quality - 1];
+            coinImg.sprite = Singleton<GameManager>.Instance.qualityCoins[se.quality - 1];
             coinImg.SetNativeSize();
         }
         public void SetCoinInLuckyDraw(int addCoin)
@@ -282,7 +282,7 @@ namespace Snaker
             coinObj.SetActive(true);
 
             // 10 coins uses sprite index 1 and 20 uses index 2. Every other amount uses index 3.
-            coinImg.sprite = addCoin == 10 ? Singleton<GameManager>.Instance.qulityCoins[1] : addCoin == 20 ? Singleton<GameManager>.Instance.qulityCoins[2] : Singleton<GameManager>.Instance.qulityCoins[3];
+            coinImg.sprite = addCoin == 10 ? Singleton<GameManager>.Instance.qualityCoins[1] : addCoin == 20 ? Singleton<GameManager>.Instance.qualityCoins[2] : Singleton<GameManager>.Instance.qualityCoins[3];
             coinImg.SetNativeSize();
         }
         private void SetSnakerExterior(SnakerData se)

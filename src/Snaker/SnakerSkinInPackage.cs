@@ -117,16 +117,16 @@ namespace Snaker
             coinObj.SetActive(true);
 
             nameTxt.text = string.Format("<color=#{0}>金币：{1}</color>", se.quality == 4 ? "723B22FF" : "FFFFFFFF", GameData.qualityValue[se.quality]);
-            coinImg.sprite = Singleton<GameManager>.Instance.qulityCoins[se.quality - 1];
+            coinImg.sprite = Singleton<GameManager>.Instance.qualityCoins[se.quality - 1];
             coinImg.SetNativeSize();
         }
         public void SetCoin(int packageIndex)
         {
             typeSnakerObj.SetActive(false);
             typeCoinObj.SetActive(true);
-            // Offset by one: packageIndex 0 shows qulityCoins[1]. packageIndex must be at most the
+            // Offset by one: packageIndex 0 shows qualityCoins[1]. packageIndex must be at most the
             // array length minus 2.
-            typeCoinImg.sprite = Singleton<GameManager>.Instance.qulityCoins[packageIndex + 1];
+            typeCoinImg.sprite = Singleton<GameManager>.Instance.qualityCoins[packageIndex + 1];
             typeCoinImg.SetNativeSize();
         }
         private void SetSnakerExterior(SnakerData se)

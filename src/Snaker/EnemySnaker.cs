@@ -26,7 +26,7 @@ namespace Snaker
             base.Init();
             snakerName = GameData.RandomNickname();
             GameData.usedNameList.Add(snakerName);
-            nickNameTM.text = snakerName.ToString();
+            nickNameTM.text = snakerName;
             snakerData = GameData.RandomSnaker();
 
             if (snakerData.headSprite == null)
@@ -211,7 +211,7 @@ namespace Snaker
         {
             // The 0.5 second cooldown stops a new avoid coroutine starting every frame while
             // danger remains.
-            if (FindOhterSnakeAhead() && !isAvoiding && Time.time - lastAvoidTime > 0.5f)
+            if (FindOtherSnakeAhead() && !isAvoiding && Time.time - lastAvoidTime > 0.5f)
             {
                 lastAvoidTime = Time.time;
                 StartCoroutine(AvoidEnemyTurningAround());
@@ -314,7 +314,7 @@ namespace Snaker
 
             while (isAvoiding)
             {
-                if (FindOhterSnakeAhead() == false && Time.time - lastfindTime < 0.5f)
+                if (FindOtherSnakeAhead() == false && Time.time - lastfindTime < 0.5f)
                 {
                     isAvoiding = false;
                     break;
@@ -340,7 +340,7 @@ namespace Snaker
 
             while (isAvoiding)
             {
-                if (!FindOhterSnakeAhead() || safety == SafetyState.Danger)
+                if (!FindOtherSnakeAhead() || safety == SafetyState.Danger)
                 {
                     if (Time.time - lastfindTime < 0.5f)
                     {
@@ -360,7 +360,7 @@ namespace Snaker
         /// Sets safety to Danger and returns true when the point 5 units ahead is outside the
         /// boundary, or when another snake's head is within 5 units (squared distance 25).
         /// </summary>
-        bool FindOhterSnakeAhead()
+        bool FindOtherSnakeAhead()
         {
             if (!Singleton<GameController>.Instance.cAlivingBoundary.Contains(transform.position + transform.up * 5, radius))
             {

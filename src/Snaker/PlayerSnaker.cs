@@ -31,7 +31,7 @@ namespace Snaker
         {
             base.Init();
             snakerName = GameData.PlayerName;
-            nickNameTM.text = snakerName.ToString();
+            nickNameTM.text = snakerName;
 
             snakerData = GameData.GetSnaker(GameData.CurrentSnaker);
             if (snakerData.headSprite == null)

@@ -88,7 +88,7 @@ namespace Snaker
         {
             float scaleMulti = snaker.transform.localScale.x * 0.8f;
             Color color = snaker.snakerData.addColor ? (snaker.snakerData.neckSprite != null ? snaker.snakerData.bodyColor1 : snaker.snakerData.bodyColor2) : Color.white;
-            SpawnBody(snaker.snakerData.neckSprite != null ? snaker.snakerData.body1 : snaker.snakerData.body2, new Vector2(snaker.transform.position.x, snaker.transform.transform.position.y) + Random.insideUnitCircle * radius, color, scaleMulti);//为头部添加一个死亡身体物体
+            SpawnBody(snaker.snakerData.neckSprite != null ? snaker.snakerData.body1 : snaker.snakerData.body2, new Vector2(snaker.transform.position.x, snaker.transform.position.y) + Random.insideUnitCircle * radius, color, scaleMulti);//为头部添加一个死亡身体物体
             for (int j = 0; j < items.Length; j++)
             {
                 ConvertBodyToBodyDie(items[j], new Vector2(items[j].transform.position.x, items[j].transform.position.y) + Random.insideUnitCircle * radius, scaleMulti);

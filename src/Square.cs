@@ -7,8 +7,8 @@ public class Square : Stacker {
         base.Init(stacker, size, euler, isFixed);
         // Mass is area times cMassMultiplier, so 40x20 gives 4000. An aspect ratio over 2, like
         // 100x40, uses faces[0].
-        rigidbody2D.mass = size.x * size.y * 5;
-        if (size.x / size.y > 2 || size.y / size.x > 2)
+        rigidbody2D.mass = size.x * size.y * cMassMultiplier;
+        if (size.x / size.y > cRemoveFaceOnAspectRatio || size.y / size.x > cRemoveFaceOnAspectRatio)
         {
             stackerRenderer.sprite = faces[0];
         }

@@ -28,7 +28,7 @@ namespace Snaker
 
         public GameObject eyelashObj;
 
-        public Transform mouseTrans;
+        public Transform mouthTrans;
 
         public GameObject effectObj;
 
@@ -54,9 +54,9 @@ namespace Snaker
             {
                 StartCoroutine("StartBallTp");
             }
-            if(this.mouseTrans != null)
+            if(this.mouthTrans != null)
             {
-                StartCoroutine("ShakeMouse");
+                StartCoroutine("ShakeMouth");
             }
             // Records the card's position so OnDisable can put it back after any movement while
             // shown.
@@ -129,7 +129,7 @@ namespace Snaker
             }
         }
 
-        private IEnumerator ShakeMouse()
+        private IEnumerator ShakeMouth()
         {
             while (true)
             {
@@ -139,13 +139,13 @@ namespace Snaker
                 {
                     // Squashes the mouth's y scale from 1 down to 0.7 and back. PingPong with
                     // length 0.3 gives one 0.6 s cycle.
-                    this.mouseTrans.localScale = new Vector3(this.mouseTrans.localScale.x, 1 - Mathf.PingPong(time, 0.3f), this.mouseTrans.localScale.z);
+                    this.mouthTrans.localScale = new Vector3(this.mouthTrans.localScale.x, 1 - Mathf.PingPong(time, 0.3f), this.mouthTrans.localScale.z);
                     time += Time.deltaTime;
                     yield return 0;
                 }
                 // Ends exactly at scale 1, because the last frame of the loop can stop short of
                 // it. This also resets x and z.
-                this.mouseTrans.localScale = Vector3.one;
+                this.mouthTrans.localScale = Vector3.one;
             }
         }
 
@@ -183,9 +183,9 @@ namespace Snaker
             {
                 StopCoroutine("StartBallTp");
             }
-            if (this.mouseTrans != null)
+            if (this.mouthTrans != null)
             {
-                StopCoroutine("ShakeMouse");
+                StopCoroutine("ShakeMouth");
             }
             // Stopping coroutines by name only works because they were started by the same string
             // names.

@@ -29,7 +29,7 @@ public class MoveEyesSnaker : GameObjectCacher
 
     public TweenPos[] ballTp;
 
-    public Transform mouseTrans;
+    public Transform mouthTrans;
 
     private bool resetBeginning;
 
@@ -48,9 +48,9 @@ public class MoveEyesSnaker : GameObjectCacher
             this.ballTp[i].transform.localPosition = this.midBallPos[i];
         }
         StartCoroutine("MoveEyes");
-        if(this.mouseTrans != null)
+        if(this.mouthTrans != null)
         {
-            StartCoroutine("ShakeMouse");
+            StartCoroutine("ShakeMouth");
         }
     }
 
@@ -142,7 +142,7 @@ public class MoveEyesSnaker : GameObjectCacher
         }
     }
 
-    private IEnumerator ShakeMouse()
+    private IEnumerator ShakeMouth()
     {
         while (true)
         {
@@ -151,20 +151,20 @@ public class MoveEyesSnaker : GameObjectCacher
             while (time < 0.6f)
             {
                 // Same mouth squash as ModeUI: y scale goes 1 to 0.7 and back over 0.6 s.
-                this.mouseTrans.localScale = new Vector3(this.mouseTrans.localScale.x, 1 - Mathf.PingPong(time, 0.3f), this.mouseTrans.localScale.z);
+                this.mouthTrans.localScale = new Vector3(this.mouthTrans.localScale.x, 1 - Mathf.PingPong(time, 0.3f), this.mouthTrans.localScale.z);
                 time += Time.deltaTime;
                 yield return 0;
             }
-            this.mouseTrans.localScale = Vector3.one;
+            this.mouthTrans.localScale = Vector3.one;
         }
     }
 
     private void OnDisable()
     {
         StopCoroutine("MoveEyes");
-        if (this.mouseTrans != null)
+        if (this.mouthTrans != null)
         {
-            StopCoroutine("ShakeMouse");
+            StopCoroutine("ShakeMouth");
         }
     }
 }

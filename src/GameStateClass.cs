@@ -65,7 +65,7 @@ namespace PublicDefinitions
 
         public bool Contains(UnityEngine.Vector2 pos)
         {
-            return Contains((UnityEngine.Vector3)pos, 0);
+            return Contains(pos, 0);
         }
 
         /// <summary>

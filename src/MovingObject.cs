@@ -82,9 +82,7 @@ public class MovingObject : StillObject
             dir = Mathf.Sign(Physics.gravity.z) * Vector3.forward;
         }
 
-        bool result = GetCanMoveByDir(dir);
-
-        return result;
+        return GetCanMoveByDir(dir);
     }
     
     public bool CheckMovingObjectMoved ()

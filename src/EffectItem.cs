@@ -52,7 +52,7 @@ public class EffectItem : MonoBehaviour
         followTrans = trans;
     }
 
-    void SetFollowOffest(Vector3 offset)
+    void SetFollowOffset(Vector3 offset)
     {
         followOffset = offset;
         Follow();

@@ -60,10 +60,9 @@ public class EffectManager : Singleton<EffectManager>
                 if (tempObj)
                 {
                     tempObj.SetActive(true);
-                    // These message names must match receiver methods on the effect exactly,
-                    // including the "Offest" spelling.
+                    // These message names must match receiver methods on the effect exactly.
                     tempObj.SendMessage("SetFollowTrans", followTrans);
-                    tempObj.SendMessage("SetFollowOffest", followOffset);
+                    tempObj.SendMessage("SetFollowOffset", followOffset);
                     // On reuse onlyDeactivate is ignored. The instance keeps the value it was
                     // created with.
                     return tempObj;

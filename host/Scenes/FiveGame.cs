@@ -21,7 +21,7 @@ public static partial class Scenes
         ctrl.cursor = ctrl.cursorImage.transform;
         ctrl.name1 = Text("Name1", canvas, "玩家1");
         ctrl.name2 = Text("Name2", canvas, "电脑");
-        ctrl.ingameInstrucment = Text("Instructions", canvas, "方向键移动 空格落子 Esc悔棋 1暂停").gameObject;
+        ctrl.ingameInstruction = Text("Instructions", canvas, "方向键移动 空格落子 Esc悔棋 1暂停").gameObject;
 
         ctrl.homePanel = Panel("Home", canvas);
         ctrl.homeSingle = Button("Single", ctrl.homePanel, "单人模式", () => ctrl.HomeClickButtons(1));

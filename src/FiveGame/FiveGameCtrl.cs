@@ -57,7 +57,7 @@ namespace FiveGame
         public RectTransform resultPanel;
         public RectTransform homePanel;
         public RectTransform confirmPanel;
-        public GameObject ingameInstrucment;
+        public GameObject ingameInstruction;
 
         public GameObject winBg;
         public GameObject nameBg;
@@ -332,7 +332,7 @@ namespace FiveGame
             gameState.CurState = GameStateClass.GameState.Pause;
             pausePanel.gameObject.SetActive(true);
             pausePanel.SetAsLastSibling();
-            ingameInstrucment.SetActive(false);
+            ingameInstruction.SetActive(false);
             es.SetSelectedGameObject(pauseContinue.gameObject);
         }
         /// <summary>
@@ -342,7 +342,7 @@ namespace FiveGame
         {
             gameState.CurState = GameStateClass.GameState.Ingame;
             pausePanel.gameObject.SetActive(false);
-            ingameInstrucment.SetActive(true);
+            ingameInstruction.SetActive(true);
         }
         /// <summary>
         /// Used when a named side wins. The win banner and name background are shown.
@@ -352,7 +352,7 @@ namespace FiveGame
             Singleton<AudioManager>.Instance.PlayGameWin();
             resultPanel.gameObject.SetActive(true);
             resultPanel.SetAsLastSibling();
-            ingameInstrucment.SetActive(false);
+            ingameInstruction.SetActive(false);
             es.SetSelectedGameObject(resultRestart.gameObject);
             winLose.sprite = win;
             winBg.SetActive(true);
@@ -368,7 +368,7 @@ namespace FiveGame
             Singleton<AudioManager>.Instance.PlayGameLose();
             resultPanel.gameObject.SetActive(true);
             resultPanel.SetAsLastSibling();
-            ingameInstrucment.SetActive(false);
+            ingameInstruction.SetActive(false);
             es.SetSelectedGameObject(resultRestart.gameObject);
             winLose.sprite = sprt;
             winBg.SetActive(false);
@@ -381,7 +381,7 @@ namespace FiveGame
             winBg.SetActive(true);
             nameBg.SetActive(true);
             resultPanel.gameObject.SetActive(false);
-            ingameInstrucment.SetActive(true);
+            ingameInstruction.SetActive(true);
         }
         private int homeState = 1;
         /// <summary>

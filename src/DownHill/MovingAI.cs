@@ -30,7 +30,7 @@ namespace DownHill
 					transform.Translate (16f * Vector3.down * Time.deltaTime);
 				}
 				if (standingStep && standingStep.isCollapsing) {
-					transform.Translate (8f * Vector3.down * Time.deltaTime);
+					transform.Translate (Step.cStepCollapsingSpeed * Vector3.down * Time.deltaTime);
 				}
 			}
 		}

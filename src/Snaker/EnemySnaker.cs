@@ -74,7 +74,7 @@ namespace Snaker
 
             // Score and length are linked as length = (score - 10) / 10, so a length of 4 gives a
             // score of 50.
-            score = initBodyLength * 10 + 10;
+            score = initBodyLength * GameData.perBodyScore + GameData.headScore;
             Singleton<GameController>.Instance.UpdateHighBoard(this);
 
             InitSnaker(initBodyLength + 1);
@@ -102,7 +102,7 @@ namespace Snaker
 
             // Integer division sets the target body count; for example, a score of 95 gives 8, so
             // a 6-segment body gains 2.
-            int addLength = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
+            int addLength = Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore) - bodyList.Count;
             if (addLength > 0)
             {
                 AddSnaker(addLength);
@@ -121,7 +121,7 @@ namespace Snaker
 
             score -= food;
 
-            int reduceLength = bodyList.Count - Mathf.FloorToInt((score - 10) / 10);
+            int reduceLength = bodyList.Count - Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore);
             if (reduceLength > 0)
             {
                 ReduceSnaker(reduceLength);
@@ -201,7 +201,7 @@ namespace Snaker
                 if (Singleton<GameController>.Instance.survivalController.HasSnakerFired(bodyList[i].transform.position))
                 {
                     //save body start from here
-                    ReduceFood(10 * (bodyList.Count - i));
+                    ReduceFood(GameData.perBodyScore * (bodyList.Count - i));
                     break;
                 }
             }

@@ -257,7 +257,7 @@ namespace Snaker
                         {
                             // Dead body pieces are worth three times plain food (3 or 6) and are
                             // not replaced.
-                            eatenBy.SendMessage("AddFood", 3 * (GameData.CanDoubleLength ? 2 : 1), SendMessageOptions.DontRequireReceiver);
+                            eatenBy.SendMessage("AddFood", GameData.bodyScore * (GameData.CanDoubleLength ? 2 : 1), SendMessageOptions.DontRequireReceiver);
                             Singleton<GameController>.Instance.itemSpawner.itemPool.Push(this);
                         }
                         else if (sqrDst > (eatenBy.radius + radius + detectDistance) * (eatenBy.radius + radius + detectDistance))

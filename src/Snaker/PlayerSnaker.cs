@@ -63,7 +63,7 @@ namespace Snaker
             if (initBodyLength == -1)
             {
                 initBodyLength = 4;
-                score = initBodyLength * 10 + 10;
+                score = initBodyLength * GameData.perBodyScore + GameData.headScore;
             }
             Singleton<GameController>.Instance.UpdateHighBoard(this);
 
@@ -186,7 +186,7 @@ namespace Snaker
             score += food;
             Singleton<GameController>.Instance.uiManager.ShowSnakerLength(score);
 
-            int addLength = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
+            int addLength = Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore) - bodyList.Count;
             if (addLength > 0)
             {
                 AddSnaker(addLength);
@@ -205,7 +205,7 @@ namespace Snaker
             score -= food;
             Singleton<GameController>.Instance.uiManager.ShowSnakerLength(score);
 
-            int reduceLength = bodyList.Count - Mathf.FloorToInt((score - 10) / 10);
+            int reduceLength = bodyList.Count - Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore);
             if (reduceLength > 0)
             {
                 ReduceSnaker(reduceLength);
@@ -271,7 +271,7 @@ namespace Snaker
                 if (Singleton<GameController>.Instance.survivalController.HasSnakerFired(bodyList[i].transform.position))
                 {
                     //save body start from here
-                    ReduceFood(10 * (bodyList.Count - i));
+                    ReduceFood(GameData.perBodyScore * (bodyList.Count - i));
                     break;
                 }
             }
